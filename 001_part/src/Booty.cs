@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 隐藏物组件
+/// </summary>
+public class Booty : ItemInHome
+{
+}

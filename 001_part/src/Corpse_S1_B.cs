@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Corpse_S1_B : Corpse
+{
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class DogIdleState : DogState 
+{
+    public override void Init( Dog dog )
+    {
+        base.Init(dog);
+        //停止水平方向的运动
+        Vector2 originalVelocity = dog.rigidbody2D.velocity;
+        originalVelocity.x = 0f;
+        dog.rigidbody2D.velocity = originalVelocity;
+    }
+
+    public override void Exit( Dog dog )
+    {
+        base.Exit(dog);
+    }
+
+    public override void OnUpdate( Dog dog )
+    {
+        base.OnUpdate(dog);
+    }
+
+    public override void OnFixUpdate( Dog dog )
+    {
+        base.OnFixUpdate(dog);
+    }
+
+    public override void CollisionEnter( Dog dog, Collision2D collision)
+    {
+        base.CollisionEnter( dog, collision );
+    }
+
+    public override void CollisionStay( Dog dog, Collision2D collision)
+    {
+        base.CollisionStay( dog, collision );
+    }
+
+    public override void CollisionExit( Dog dog, Collision2D collision)
+    {
+        base.CollisionExit( dog, collision );
+    }
+
+    public override void TriggerEnter( Dog dog, Collider2D collider)
+    {
+        base.TriggerEnter( dog, collider );
+    }
+
+    public override void TriggerStay( Dog dog, Collider2D collider)
+    {
+        base.TriggerStay( dog, collider );
+    }
+
+    public override void TriggerExit( Dog dog, Collider2D collider)
+    {
+        base.TriggerExit( dog, collider );
+    }
+
+    public override bool StateCanSwitch( Dog dog )
+    {
+        return true;
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EscapeDoorTimeLog : BaseTimeLog
+{
+    private LevelManager levelManage;
+    [SerializeField] private Animator escapeDoor;
+
+    List<int> escapeCount = new List<int>();
+
+    private void Awake()
+    {
+        levelManage = GameObject.FindObjectOfType<LevelManager>();
+    }
+
+    public override void SaveTime()
+    {
+        base.SaveTime();
+        escapeCount.Add(levelManage.rescuedCount);
+    }
+
+    public override bool LoadTime()
+    {
+        escapeDoor.SetInteger("escapeNumber", escapeCount[escapeCount.Count - 1]);
+        escapeCount.RemoveAt(escapeCount.Count - 1);
+        return base.LoadTime();
+    }
+}

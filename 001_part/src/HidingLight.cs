@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// 可检测物体是否处于阴影中的交互灯
+/// </summary>
+public class HidingLight : InteractLight
+{
+
+    protected override bool CheckCanInteract(Collider2D collider)
+    {
+        return base.CheckCanInteract(collider);
+    }
+    protected override void TriggerOn(Collider2D collider)
+    {
+        base.TriggerOn(collider);
+    }
+    protected override void TriggerOff(Collider2D collider)
+    {
+        base.TriggerOff(collider);
+    }
+
+    public bool IsInShadow(Collider2D collider)
+    {
+        Vector2 center = (Vector2)(collider.bounds.center);
+        Vector2 extents = (Vector2)collider.bounds.extents;
+
+        // 角落坐标
+        Vector2 leftDown = (Vector2)(collider.transform.TransformPoint(new Vector2(-extents.x, extents.y)));
+        Vector2 rightDown = (Vector2)(collider.transform.TransformPoint(extents));
+        Vector2 rightUp = (Vector2)(collider.transform.TransformPoint(-extents));
+        Vector2 leftUp = (Vector2)(collider.transform.TransformPoint(new Vector2(extents.x, -extents.y)));
+
+        if (RayTrigger(collider, leftDown) || RayTrigger(collider, rightDown) || RayTrigger(collider, rightUp) || RayTrigger(collider, leftUp))
+        {
+            // 游戏物体被光照到
+            return false;
+        }
+
+        // 游戏物体被挡住了
+        return true;
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Prisoner_S1_B : Prisoner
+{
+
+}

@@ -1,0 +1,9 @@
+namespace EvteVan.Runtime
+{
+    public enum BuildMode
+    {
+        Local,
+        Remote,
+        Apply,
+    }
+}

@@ -1,0 +1,7 @@
+namespace EvteVan.Runtime
+{
+    public class ScriptingDefineSymbolsConfig : BuildConfigBase
+    {
+        public string Value;
+    }
+}
