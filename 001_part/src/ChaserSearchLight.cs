@@ -26,7 +26,7 @@ public class ChaserSearchLight : TransformTimeLog
 
         Vector2 curVectorPos = transform.position;
         Vector2 tarVectorPos = new Vector2();
-        Vector2 currentVelocity = fj.velocity;
+        Vector2 currentVelocity = _rigidbody2D.velocity;
 
         if (_prisoner)
         {
@@ -39,13 +39,13 @@ public class ChaserSearchLight : TransformTimeLog
 
         if (Vector2.Distance(transform.position, tarVectorPos) <= 0.1f)
         {
-            fj.velocity = Vector2.zero;
+            _rigidbody2D.velocity = Vector2.zero;
             return;
         }
 
         transform.position = new Vector2(
         Mathf.SmoothDamp(curVectorPos.x, tarVectorPos.x, ref currentVelocity.x, _smoothTime),
         Mathf.SmoothDamp(curVectorPos.y, tarVectorPos.y, ref currentVelocity.y, _smoothTime));
-        fj.velocity = currentVelocity;
+        _rigidbody2D.velocity = currentVelocity;
     }
 }

@@ -105,7 +105,7 @@ public class Control : MonoBehaviour
     {
         bool buffer = LoadInput();
         buffer &= CheckReset();
-        buffer &= TransitionScene.GetInstance().GetTransitionState() <= TransitionScene.TransitionState.STATE4 ? true : false;
+        buffer &= TransitionScene.GetInstance().GetTransitionState() <= TransitionScene.TransitionState.TURN_OFF ? true : false;
         buffer &= !LevelManager.GetInstance().Get_isComplete() ? true : false;
         return buffer;
     }

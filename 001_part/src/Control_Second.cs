@@ -27,7 +27,7 @@ public class Control_Second:Control {
     }
     protected override bool LoadInput () {
 		if(TimeManager.GetInstance().GetLoadState() == TimeManager.TimeMode.LOAD ||
-		   _pri.GetCurrentState() == Prisoner.PriState.DYING) {
+		   _pri.GetCurrentState() == StateManager.PrisonerStateEnum.NoneTorch) {
 			return true;
 		}
 		return false;

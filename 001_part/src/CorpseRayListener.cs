@@ -16,7 +16,7 @@ public class CorpseRayListener : MonoBehaviour
 
         switch (beam.beamType)
         {
-            case BeamInformation.BeamType.FROZEN:
+            case BeamInformation.BeamType.FROZEN_BEAM:
                 _corpse.FreezeCorpse(beam.frozenTime);
                 break;
             default:

@@ -51,14 +51,14 @@ public class DestroyBoxS3TimeLog : DestroyBoxTimeLog
         _destroyTimerList.RemoveAt(_destroyTimerList.Count - 1);
 
 
-        _box.isStartDestroy = _isStartDestroyList[_isStartDestroyList.Count - 1];
+        ((DestroyBox_S3) _box).isStartDestroy = _isStartDestroyList[_isStartDestroyList.Count - 1];
         _isStartDestroyList.RemoveAt(_isStartDestroyList.Count - 1);
-        if (_box.isStartDestroy != _preIsStartDestroy)
+        if (((DestroyBox_S3) _box).isStartDestroy != _preIsStartDestroy)
         {
             boxEffect.PlayEffect();
         }
 
-        _preIsStartDestroy = _box.isStartDestroy;
+        _preIsStartDestroy = ((DestroyBox_S3) _box).isStartDestroy;
 
         return true;
     }

@@ -8,7 +8,7 @@ public class EscapeDoorTimeLog : BaseTimeLog
 
     List<int> escapeCount = new List<int>();
 
-    private void Awake()
+    protected override void Init()
     {
         levelManage = GameObject.FindObjectOfType<LevelManager>();
     }

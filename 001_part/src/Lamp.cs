@@ -201,7 +201,7 @@ public class Lamp : TransformTimeLog
 
     private void CheckParticleChange()
     {
-        float velocity = fj.velocity.magnitude;
+        float velocity = _rigidbody2D.velocity.magnitude;
         if (_lampSpeedState != LampSpeedState.DYNAMIC
         && velocity >= _limitSpeed)
         {

@@ -305,7 +305,7 @@ public class LogPoint : MonoBehaviour
         if (_PRISONER)
         {
             // 非存活状态
-            if (_PRISONER.GetCurrentState() != Prisoner.PrisonerState.Normal)
+            if (_PRISONER.GetCurrentState() != StateManager.PrisonerStateEnum.NoneTorch)
             {
                 return;
             }

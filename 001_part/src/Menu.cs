@@ -27,6 +27,8 @@ public class Menu : MonoBehaviour
 
         _camera = FindObjectOfType<Camera>();
 
+        InitEvent();
+
         UI_Init();
     }
 

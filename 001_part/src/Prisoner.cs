@@ -799,6 +799,7 @@ public class Prisoner : MonoBehaviour
     /// </summary>
     public virtual void EnterWindZone()
     {
+        _isInWindZone = true;
         animator.SetBool("isWindZone", true);
     }
 

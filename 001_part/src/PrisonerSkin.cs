@@ -29,7 +29,7 @@ public class PrisonerSkin : TransformTimeLog
             LoadToSaveEvent();
         }
 
-        _colliderEnableList.Add(fk.enabled);
+        _colliderEnableList.Add(_collider2D.enabled);
         _timerList.Add(_timer);
         if (_timer < _hideDelay)
         {
@@ -51,7 +51,7 @@ public class PrisonerSkin : TransformTimeLog
             SaveToLoadEvent();
         }
 
-        fk.enabled = _colliderEnableList[_colliderEnableList.Count - 1];
+        _collider2D.enabled = _colliderEnableList[_colliderEnableList.Count - 1];
         _colliderEnableList.RemoveAt(_colliderEnableList.Count - 1);
         _timer = _timerList[_timerList.Count - 1];
         _timerList.RemoveAt(_timerList.Count - 1);
@@ -92,7 +92,7 @@ public class PrisonerSkin : TransformTimeLog
     private void HideSkin()
     {
         _spriteRenderer.enabled = false;
-        fj.bodyType = RigidbodyType2D.Static;
-        fk.enabled = false;
+        _rigidbody2D.bodyType = RigidbodyType2D.Static;
+        _collider2D.enabled = false;
     }
 }

@@ -187,7 +187,7 @@ public class StartDoor : MonoBehaviour
         if (_prisoner)
         {
             // 非存活状态
-            if (_prisoner.GetCurrentState() != Prisoner.PrisonerState.Normal)
+            if (_prisoner.GetCurrentState() != StateManager.PrisonerStateEnum.NoneTorch)
             {
                 return;
             }

@@ -1,0 +1,12 @@
+// Stand-in for Unity Standard Assets' CrossPlatformInputManager: reads UnityEngine.Input.
+using UnityEngine;
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static class CrossPlatformInputManager
+    {
+        public static bool GetButtonDown(string name) { return Input.GetButtonDown(name); }
+
+        public static float GetAxis(string name) { return Input.GetAxis(name); }
+    }
+}

@@ -1,0 +1,85 @@
+// Stand-in for Unity's Resources (UnityEngine): <output>/Resources/<path>.<ext> as TextAsset, blank Sprite, or JSON ScriptableObject.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] Texts = { ".xml", ".txt", ".json", ".bytes" };
+        static readonly string[] Images = { ".png", ".jpg" };
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Type type = systemTypeInstance;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            string name = Path.GetFileName(path);
+            foreach (string ext in Texts)
+            {
+                if (!File.Exists(file + ext)) continue;
+                string text = File.ReadAllText(file + ext);
+                if (ext == ".json" && typeof(ScriptableObject).IsAssignableFrom(type))
+                {
+                    using (JsonDocument doc = JsonDocument.Parse(text))
+                    {
+                        Object so = (Object)FromJson(doc.RootElement, type);
+                        so.name = name;
+                        return so;
+                    }
+                }
+                if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(text) { name = name };
+            }
+            foreach (string ext in Images)
+            {
+                if (!File.Exists(file + ext)) continue;
+                Texture2D tex = new Texture2D(1, 1) { name = name };
+                if (type == typeof(Texture2D) || type == typeof(Texture)) return tex;
+                if (type.IsAssignableFrom(typeof(Sprite)))
+                {
+                    Sprite s = Sprite.Create(tex, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+                    s.name = name;
+                    return s;
+                }
+            }
+            return null;
+        }
+
+        // Fields by name; ScriptableObject-typed values become new instances filled the same way.
+        static object FromJson(JsonElement e, Type t)
+        {
+            if (e.ValueKind == JsonValueKind.Null) return null;
+            if (t == typeof(string)) return e.GetString();
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
+            if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t);
+            if (t.IsArray)
+            {
+                Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
+                int i = 0;
+                foreach (JsonElement x in e.EnumerateArray()) a.SetValue(FromJson(x, t.GetElementType()), i++);
+                return a;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                foreach (JsonElement x in e.EnumerateArray()) list.Add(FromJson(x, t.GetGenericArguments()[0]));
+                return list;
+            }
+            object o = Activator.CreateInstance(t, true);
+            foreach (JsonProperty p in e.EnumerateObject())
+            {
+                FieldInfo f = Engine.FindField(t, p.Name);
+                if (f != null) f.SetValue(o, FromJson(p.Value, f.FieldType));
+            }
+            if (o is ScriptableObject so) so.Created();
+            return o;
+        }
+    }
+}
