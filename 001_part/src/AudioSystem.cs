@@ -36,6 +36,10 @@ public class AudioSystem : MonoBehaviour
         if (!instance)
         {
             instance = FindObjectOfType<AudioSystem>();
+            if (instance)
+            {
+                instance.Awake(); //场景中的音频系统可能还未Awake
+            }
         }
 
         if (!instance)
@@ -50,6 +54,11 @@ public class AudioSystem : MonoBehaviour
     #region 帧函数
     private void Awake()
     {
+        if (_bgmSource)
+        {
+            return;
+        }
+
         if (instance && instance != this)
         {
             Destroy(gameObject);

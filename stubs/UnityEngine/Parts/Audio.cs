@@ -1,10 +1,11 @@
-// Stand-in for Unity's AudioSource, AudioClip and AudioListener (UnityEngine): state only, no sound.
+// Stand-in for Unity's AudioSource, AudioClip and AudioListener (UnityEngine): state only, no sound; every clip lasts 1 s.
 using System;
 
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        public float length { get { return 1f; } }
     }
 
     public class AudioListener : Behaviour
@@ -19,10 +20,20 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         [NonSerialized] bool playing;
+        [NonSerialized] float time;
 
         public bool isPlaying { get { return playing; } }
 
-        public void Play() { playing = clip != null; }
+        public void Play() { playing = clip != null; time = 0f; }
         public void Stop() { playing = false; }
+
+        // A one-shot stops when its clip has played through; audio runs in real time (timeScale does not
+        // touch it), at |pitch| speed.
+        void Update()
+        {
+            if (!playing || loop) return;
+            time += Time.unscaledDeltaTime * Math.Abs(pitch);
+            if (time >= clip.length) playing = false;
+        }
     }
 }
