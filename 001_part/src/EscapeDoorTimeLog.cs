@@ -21,6 +21,7 @@ public class EscapeDoorTimeLog : BaseTimeLog
 
     public override bool LoadTime()
     {
+        if (escapeCount.Count == 0) return false;
         escapeDoor.SetInteger("escapeNumber", escapeCount[escapeCount.Count - 1]);
         escapeCount.RemoveAt(escapeCount.Count - 1);
         return base.LoadTime();
