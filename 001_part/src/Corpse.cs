@@ -960,6 +960,7 @@ public class Corpse : MonoBehaviour
         // 初始化
         effectTimer = 0f;
         SwitchState(CorpseState.CANCEL_FROZEN, true);
+        InitCancelFrozenState();
     }
 
     /// <summary>

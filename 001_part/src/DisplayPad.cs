@@ -178,7 +178,7 @@ public class DisplayPad : MonoBehaviour
             {
                 _PAGE_LIST[i].Disactive();//反激活当前页包括子级之后的page
             }
-
+            _PAGE_LIST[index].Active( sprite, clearanceState, extra, needRandom );
         }
     }
 

@@ -147,7 +147,7 @@ public class Fluorescent : MonoBehaviour
                     _curOnDuration = UnityEngine.Random.Range(_minOnDuration, _maxOnDuration);
                     _curOffDuration = UnityEngine.Random.Range(_minOffDuration, _maxOffDuration);
                 }
-                else if (blinkTimer >= _curOffDuration)//闪烁中
+                else if (blinkTimer >= _curOffDuration && !sfLight.gameObject.activeSelf)//闪烁中
                 {
                     TurnOn();
                     _curBlinkTime--;
@@ -183,7 +183,7 @@ public class Fluorescent : MonoBehaviour
                     _curOnDuration = UnityEngine.Random.Range(_minOnDuration, _maxOnDuration);
                     _curOffDuration = UnityEngine.Random.Range(_minOffDuration, _maxOffDuration);
                 }
-                else if (blinkTimer >= _curOffDuration)//闪烁中
+                else if (blinkTimer >= _curOffDuration && !sfLight.gameObject.activeSelf)//闪烁中
                 {
                     TurnOn();
                     _curBlinkTime--;

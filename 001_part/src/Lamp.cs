@@ -187,7 +187,7 @@ public class Lamp : TransformTimeLog
                     _curOnDuration = UnityEngine.Random.Range(_minOnDuration, _maxOnDuration);
                     _curOffDuration = UnityEngine.Random.Range(_minOffDuration, _maxOffDuration);
                 }
-                else if (_blinkTimer >= _curOffDuration)//闪烁中
+                else if (_blinkTimer >= _curOffDuration && !_light.gameObject.activeSelf)//闪烁中
                 {
                     TurnOn();
                     _curBlinkTime--;

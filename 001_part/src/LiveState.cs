@@ -34,6 +34,16 @@ public class LiveState : PrisonerState
         UpdateOxygen(pri);
     }
 
+    public override void OnUpdate(Prisoner pri)
+    {
+        base.OnUpdate(pri);
+        pri.Get_movingPath().Update();
+    }
+
+    //被吃、火焰：只有活着的囚犯（死亡状态没有这两种的重载）
+    public override Corpse DieEaten(Prisoner pri) { return Die(pri, Corpse.CorpseState.EATEN_DIE, null); }
+    public override Corpse DieFire(Prisoner pri) { return Die(pri, Corpse.CorpseState.FIRE_RUN, null); }
+
     #region 逃脱
     public override void Escape(Prisoner pri, Collider2D escapeDoorCollider2D)
     {

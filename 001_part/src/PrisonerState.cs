@@ -65,13 +65,13 @@ public class PrisonerState
     public virtual Corpse DieFallen(Prisoner pri) { return Die(pri, Corpse.CorpseState.FALLEN_DIE, pri.DieFallenEvent); }
     public virtual Corpse DieDrown(Prisoner pri) { return Die(pri, Corpse.CorpseState.DROWN_DIE, pri.DieDrownEvent); }
     public virtual Corpse DieBeyondBorder(Prisoner pri) { return Die(pri, Corpse.CorpseState.BEYOND_BORDER_DIE, null); }
-    public virtual Corpse DieEaten(Prisoner pri) { return Die(pri, Corpse.CorpseState.EATEN_DIE, null); }
-    public virtual Corpse DieFire(Prisoner pri) { return Die(pri, Corpse.CorpseState.FIRE_RUN, null); }
+    public virtual Corpse DieEaten(Prisoner pri) { return null; }
+    public virtual Corpse DieFire(Prisoner pri) { return null; }
 
     /// <summary>
     /// 死亡：留下尸体，丢弃物品，记录死亡，切换到死亡状态（隐藏），下一个囚犯出生
     /// </summary>
-    private Corpse Die(Prisoner pri, Corpse.CorpseState type, System.Action dieEvent)
+    protected Corpse Die(Prisoner pri, Corpse.CorpseState type, System.Action dieEvent)
     {
         if (pri.athanasy)
             return null;

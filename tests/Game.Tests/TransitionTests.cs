@@ -3,9 +3,50 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J6 (part): going home picks the furthest home unlocked in saved progress; an expired TimeLock shuts the game out.
+// J6: a scene change turns the lights off and on again, then the prisoner comes out; going home picks the furthest
+// home unlocked in saved progress; an expired TimeLock shuts the game out.
 public class TransitionTests
 {
+    [Fact]
+    public void LoadSceneTurnsTheLightsOffAndOnThenTheStartDoorSpawnsThePrisoner()
+    {
+        Host.Reset();
+        Host.AddScene("S1-1", Level.Systems);
+        Host.AddScene("S1-2", () =>
+        {
+            Level.Systems();
+            Level.StartDoor(new Vector2(0f, 0.8f), Level.PrisonerPrefab());
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject lamp = new GameObject("Fluorescent");
+                lamp.AddComponent<SpriteRenderer>();
+                GameObject light = new GameObject("Light");
+                light.transform.SetParent(lamp.transform);
+                light.AddComponent<SFLight>();
+                lamp.AddComponent<Fluorescent>();
+            }
+        });
+        Host.LoadScene("S1-1");
+        Host.Frame();
+
+        TransitionScene.GetInstance().LoadScene("S1-2", false);
+        Host.Frame();
+        Assert.Equal("S1-2", SceneManager.GetActiveScene().name);
+        Fluorescent[] lamps = Object.FindObjectsOfType<Fluorescent>();
+        List<string> seen = new List<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            string now = "";
+            foreach (Fluorescent lamp in lamps) now += lamp.sfLight.gameObject.activeSelf ? "1" : "0";
+            if (Object.FindObjectOfType<Prisoner>()) now += " prisoner";
+            if (seen.Count == 0 || seen[seen.Count - 1] != now) seen.Add(now);
+            Host.Frame();
+        }
+        Assert.Equal(new[] { "11", "00", "01", "11", "11 prisoner" }, seen);
+        Assert.Equal(TransitionScene.TransitionState.RUNNING, TransitionScene.GetInstance().GetTransitionState());
+    }
+
     [Fact]
     public void ReturnHomeGoesToTheFurthestUnlockedHome()
     {

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Resources (UnityEngine): <output>/Resources/<path>.<ext> as TextAsset, blank Sprite, or JSON ScriptableObject.
+// Stand-in for Unity's Resources (UnityEngine): <output>/Resources/<path>.<ext> as TextAsset, blank Sprite, JSON ScriptableObject,
+// or, for a .prefab (its content is not read), a placeholder prefab: an asset GameObject named after the file with a SpriteRenderer holding a blank Sprite.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +48,14 @@ namespace UnityEngine
                     s.name = name;
                     return s;
                 }
+            }
+            if (File.Exists(file + ".prefab") && type.IsAssignableFrom(typeof(GameObject)))
+            {
+                GameObject go = new GameObject(name) { m_IsPrefab = true };
+                Sprite s = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+                s.name = name;
+                go.AddComponent<SpriteRenderer>().sprite = s;
+                return go;
             }
             return null;
         }

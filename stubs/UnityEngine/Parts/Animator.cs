@@ -24,6 +24,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
         public void ResetTrigger(string name) { parameters[name] = false; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

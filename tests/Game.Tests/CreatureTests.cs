@@ -1,0 +1,109 @@
+using UnityEngine;
+using Xunit;
+
+// J28: creatures react to the prisoner coming into range.
+public class CreatureTests
+{
+    // Level S1-1's systems, start door and ground (x = -15..15), plus the creatures the test adds (also used by IceGiantTests).
+    internal static Prisoner Play(System.Action creatures)
+    {
+        Host.Reset();
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            Level.StartDoor(new Vector2(0f, 0.8f), Level.PrisonerPrefab());
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(30f, 1f));
+            creatures();
+        });
+        Host.LoadScene("S1-1");
+        Host.Frame(40);
+        return Object.FindObjectOfType<Prisoner>();
+    }
+
+    internal static GameObject Trigger(string name, Vector2 position, Vector2 size)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        BoxCollider2D trigger = go.AddComponent<BoxCollider2D>();
+        trigger.size = size;
+        trigger.isTrigger = true;
+        return go;
+    }
+
+    [Fact]
+    public void TheDogChasesThePrisonerInRangeAndEatsHim()
+    {
+        Dog dog = null;
+        Play(() =>
+        {
+            GameObject go = new GameObject("Dog");
+            go.transform.position = new Vector3(6f, 0.25f);
+            go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.5f);
+            go.AddComponent<Rigidbody2D>().freezeRotation = true;
+            go.AddComponent<SpriteRenderer>();
+            dog = go.AddComponent<Dog>();
+            Host.SetField(dog, "_animator", go.AddComponent<Animator>());
+            Host.SetField(dog, "_whatIsGround", (LayerMask)(1 << Level.GroundLayer));
+            Trigger("DogChsingRange", new Vector2(6f, 1f), new Vector2(8f, 2f)).AddComponent<DogChsingRange>();
+            new GameObject("HidingLight").AddComponent<HidingLight>().transform.position = new Vector3(3f, 6f);
+        });
+        dog.SendMessage("RunStateManager");                      // the entering clip's end
+        float start = dog.transform.position.x;
+
+        Host.SetAxis("Horizontal", 1f);
+        for (int i = 0; i < 150 && !Object.FindObjectOfType<Corpse>(); i++)
+            Host.Frame();
+        Host.SetAxis("Horizontal", 0f);
+        Assert.True(dog.transform.position.x < start - 1f);                                     // it ran at him
+        Assert.Equal(Corpse.CorpseState.EATEN_DIE, Object.FindObjectOfType<Corpse>().corpsesState);
+        Assert.Equal(1, LevelManager.GetInstance().Get_deathCount());
+    }
+
+    [Fact]
+    public void TheBatFallsAndFliesTheBirdFliesAwayAndTheSnailCrawlsAndTurns()
+    {
+        Bat bat = null;
+        Bird_FlyAway bird = null;
+        Snail_Small snail = null;
+        Play(() =>
+        {
+            GameObject go = Trigger("Bat", new Vector2(2.5f, 2.5f), new Vector2(1f, 5f));
+            new GameObject("Sprite").AddComponent<SpriteRenderer>().transform.SetParent(go.transform, false);
+            go.AddComponent<Animator>();
+            bat = go.AddComponent<Bat>();
+
+            go = Trigger("Bird", new Vector2(4f, 0.3f), new Vector2(1f, 1f));
+            bird = go.AddComponent<Bird_FlyAway>();
+            bird.animator = go.AddComponent<Animator>();
+            bird.spriteRenderer = go.AddComponent<SpriteRenderer>();
+
+            go = new GameObject("Snail");
+            go.transform.position = new Vector3(-6f, 0.2f);
+            snail = go.AddComponent<Snail_Small>();
+            snail.animator = go.AddComponent<Animator>();
+            snail.spriteRenderer = go.AddComponent<SpriteRenderer>();
+            snail.markTransform = go.transform;
+            Host.SetField(snail, "_rigidbody2D", go.AddComponent<Rigidbody2D>());
+            Host.SetField(snail, "_collisionObject", new GameObject("Collision"));
+            Host.SetField(snail, "_startPoint", new Vector2(-7f, 0.2f));
+            Host.SetField(snail, "_endPoint", new Vector2(-5f, 0.2f));
+            Host.SetField(snail, "_timeLog", go.AddComponent<SnailBigTimeLog>());
+            Host.SetField(go.GetComponent<SnailBigTimeLog>(), "_snail", snail);
+        });
+        Assert.True(snail.transform.position.x > -6f);                          // crawls right
+
+        Host.SetAxis("Horizontal", 1f);
+        for (int i = 0; i < 60 && !bat.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("FallDown"); i++) Host.Frame();
+        Vector3 hanging = bat.transform.position;
+        Host.Frame(40);
+        Host.SetAxis("Horizontal", 0f);
+        Assert.True(bat.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Fly"));
+        Assert.NotEqual(hanging, bat.transform.position);                       // flies off on its arc
+        Assert.True(bird.hasFlownAway && bird.animator.GetCurrentAnimatorStateInfo(0).IsName("FlyAway"));
+
+        Host.Frame(60);
+        float x = snail.transform.position.x;
+        Host.Frame(10);
+        Assert.True(snail.transform.localScale.x < 0f && snail.transform.position.x < x);    // turned at its end point
+    }
+}
