@@ -44,6 +44,22 @@ public class LiveState : PrisonerState
     public override Corpse DieEaten(Prisoner pri) { return Die(pri, Corpse.CorpseState.EATEN_DIE, null); }
     public override Corpse DieFire(Prisoner pri) { return Die(pri, Corpse.CorpseState.FIRE_RUN, null); }
 
+    #region 移动
+    /// <summary>
+    /// 移动时面向移动方向（悬崖检测和尸体朝向读取精灵的朝向）
+    /// </summary>
+    public override void Move(Prisoner pri, float move)
+    {
+        base.Move(pri, move);
+        if (move != 0)
+        {
+            Vector3 scale = pri.spriteRenderer.transform.localScale;
+            scale.x = Mathf.Sign(move) * Mathf.Abs(scale.x);
+            pri.spriteRenderer.transform.localScale = scale;
+        }
+    }
+    #endregion
+
     #region 逃脱
     public override void Escape(Prisoner pri, Collider2D escapeDoorCollider2D)
     {

@@ -59,19 +59,20 @@ public class PrisonerTests
         Prisoner prisoner = Play(new Vector2(0f, 0.8f), () =>
         {
             GameObject fire = new GameObject("FireZone");
-            fire.transform.position = new Vector2(2f, 0.5f);
+            fire.transform.position = new Vector2(-2f, 0.5f);
             fire.AddComponent<BoxCollider2D>().isTrigger = true;
             fire.AddComponent<FireZone>();
         });
         // the corpse prefab's detectors that a burning corpse instantiates (none needed here)
         Host.SetField(prisoner.Get_corpsePrefab(), "_dirCollideDetectPrefab", Host.Prefab("DirectionCollide"));
 
-        Host.SetAxis("Horizontal", 1f);
+        Host.SetAxis("Horizontal", -1f);
         Host.Frame(30);
         Host.SetAxis("Horizontal", 0f);
         // his body and his escape trigger enter the fire in the same step: one death
         Corpse corpse = Assert.Single(Object.FindObjectsOfType<Corpse>());
         Assert.Equal(Corpse.CorpseState.FIRE_RUN, corpse.corpsesState);
+        Assert.True(corpse.spriteRenderer.transform.localScale.x < 0);   // burning, it runs the way he faced
         Assert.Equal(1, LevelManager.GetInstance().Get_deathCount());
         Assert.Equal(StateManager.PrisonerStateEnum.NoneTorch, prisoner.GetCurrentState());
 
