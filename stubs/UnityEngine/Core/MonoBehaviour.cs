@@ -32,10 +32,5 @@ namespace UnityEngine
         }
         public void CancelInvoke() { Engine.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-        public bool IsInvoking(string methodName)
-        {
-            foreach (Engine.Invocation i in Engine.invokes) if (i.owner == this && !i.cancelled && i.method == methodName) return true;
-            return false;
-        }
     }
 }

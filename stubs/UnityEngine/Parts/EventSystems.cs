@@ -31,7 +31,6 @@ namespace UnityEngine.EventSystems
         GameObject m_CurrentSelected;
 
         public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
         void OnEnable() { if (current == null) current = this; }
         void OnDisable() { if (current == this) current = null; }
