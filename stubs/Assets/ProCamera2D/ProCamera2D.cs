@@ -1,4 +1,4 @@
-// Stand-in for ProCamera2D (asset store): keeps the camera targets and moves its camera to their weighted centre.
+// Stand-in for ProCamera2D (asset store): keeps the camera targets and moves its camera to their centre.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,8 +7,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class CameraTarget
     {
         public Transform TargetTransform;
-        public float TargetInfluenceH;
-        public float TargetInfluenceV;
     }
 
     public class ProCamera2D : MonoBehaviour
@@ -31,12 +29,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f)
         {
-            CameraTarget target = new CameraTarget
-            {
-                TargetTransform = targetTransform,
-                TargetInfluenceH = targetInfluenceH,
-                TargetInfluenceV = targetInfluenceV
-            };
+            CameraTarget target = new CameraTarget { TargetTransform = targetTransform };
             _targets.Add(target);
             return target;
         }
@@ -62,21 +55,21 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         private void LateUpdate()
         {
             Vector3 pos = transform.position - (Vector3)_applied;
-            float x = 0f, y = 0f, h = 0f, v = 0f;
+            float x = 0f, y = 0f, n = 0f;
             foreach (CameraTarget target in _targets)
             {
                 if (!target.TargetTransform)
                     continue;
                 Vector3 p = target.TargetTransform.position;
-                x += p.x * target.TargetInfluenceH;
-                h += target.TargetInfluenceH;
-                y += p.y * target.TargetInfluenceV;
-                v += target.TargetInfluenceV;
+                x += p.x;
+                y += p.y;
+                n++;
             }
-            if (h > 0f)
-                pos.x = x / h;
-            if (v > 0f)
-                pos.y = y / v;
+            if (n > 0f)
+            {
+                pos.x = x / n;
+                pos.y = y / n;
+            }
             _applied = _influence;
             _influence = Vector2.zero;
             transform.position = pos + (Vector3)_applied;

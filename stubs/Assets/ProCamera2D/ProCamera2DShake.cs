@@ -20,7 +20,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             _strength = strength;
             _vibrato = vibrato;
             _randomness = randomness;
-            _angle = initialAngle < 0f ? Random.Range(0f, 360f) : initialAngle;
+            _angle = Random.Range(0f, 360f);
             _step = 0;
         }
 

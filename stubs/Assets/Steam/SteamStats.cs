@@ -51,23 +51,17 @@ public class SteamStats : MonoBehaviour
 
     public Stat_t GetStatByID(int id)
     {
-        Stat_t stat;
-        _stats.TryGetValue(id, out stat);
-        return stat;
+        return _stats[id];
     }
 
     public Achievement_t GetAchievement(string apiName)
     {
-        Achievement_t achievement;
-        _achievements.TryGetValue(apiName, out achievement);
-        return achievement;
+        return _achievements[apiName];
     }
 
     public void SetAchievement(string apiName)
     {
-        Achievement_t achievement = GetAchievement(apiName);
-        if (achievement != null)
-            achievement.m_bAchieved = true;
+        _achievements[apiName].m_bAchieved = true;
     }
 
     public void StoreStats()

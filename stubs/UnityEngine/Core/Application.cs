@@ -35,9 +35,9 @@ namespace UnityEngine
         public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum SystemLanguage { English = 10 }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { LandscapeLeft = 3, AutoRotation = 5 }
 
     public static class Screen
     {
@@ -50,7 +50,7 @@ namespace UnityEngine
         public static int height = 1080;
     }
 
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorLockMode { None = 0, Confined = 2 }
 
     public static class Cursor
     {

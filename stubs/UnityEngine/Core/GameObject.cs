@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(typeof(Transform), name) { }
-        public GameObject(string name, params Type[] components) : this(typeof(Transform), name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(Type transformType, string name)
         {
@@ -61,7 +57,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (typeof(Transform).IsAssignableFrom(componentType)) return m_Transform.ReplaceWith(componentType);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
@@ -82,8 +78,6 @@ namespace UnityEngine
             return list.ToArray();
         }
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -98,13 +92,8 @@ namespace UnityEngine
                 if (!go.IsLive) continue;
                 Transform t = go.m_Transform;
                 int i = parts.Length - 1;
-                bool ok = true;
-                for (; i >= 0 && parts[i] != ""; i--)
-                {
-                    if (t == null || t.name != parts[i]) { ok = false; break; }
-                    t = t.m_Parent;
-                }
-                if (ok && (i < 0 || t == null)) return go;
+                while (i >= 0 && t != null && t.name == parts[i]) { t = t.m_Parent; i--; }
+                if (i < 0) return go;
             }
             return null;
         }

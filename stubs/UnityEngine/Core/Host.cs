@@ -20,8 +20,6 @@ namespace UnityEngine
         {
             FieldInfo f = Engine.FindField(target.GetType(), name);
             if (f == null) throw new ArgumentException(target.GetType().Name + " has no field " + name);
-            if (value is IConvertible && f.FieldType.IsPrimitive && value.GetType() != f.FieldType)
-                value = Convert.ChangeType(value, f.FieldType);
             f.SetValue(target, value);
         }
 

@@ -19,10 +19,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines) if (co.m_Owner == this && co.m_Routine == routine) co.m_Done = true;
-        }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, time, 0f)); }
@@ -30,7 +26,6 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invocation(this, methodName, time, repeatRate));
         }
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
     }
 }

@@ -42,7 +42,11 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.m_DontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            List<Object> found = Engine.FindObjects(typeof(T), true);
+            return found.Count > 0 ? (T)found[0] : null;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<Object> found = Engine.FindObjects(typeof(T), false);
@@ -50,37 +54,15 @@ namespace UnityEngine
             for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
             return result;
         }
-        public static Object FindObjectOfType(Type type)
-        {
-            List<Object> found = Engine.FindObjects(type, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false).ToArray(); }
 
         public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, 0, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, 1, Vector3.zero, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Engine.Instantiate(original, parent, instantiateInWorldSpace ? 2 : 1, Vector3.zero, Quaternion.identity);
-        }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, 3, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Engine.Instantiate(original, parent, 3, position, rotation);
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
     }
 }

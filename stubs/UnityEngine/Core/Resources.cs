@@ -1,8 +1,6 @@
 // Stand-in for Unity's Resources (UnityEngine): <output>/Resources/<path>.<ext> as TextAsset, blank Sprite, JSON ScriptableObject,
 // or, for a .prefab (its content is not read), a placeholder prefab: an asset GameObject named after the file with a SpriteRenderer holding a blank Sprite.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -11,8 +9,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly string[] Texts = { ".xml", ".txt", ".json", ".bytes" };
-        static readonly string[] Images = { ".png", ".jpg" };
+        static readonly string[] Texts = { ".xml", ".txt", ".json" };
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -37,22 +34,16 @@ namespace UnityEngine
                 }
                 if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(text) { name = name };
             }
-            foreach (string ext in Images)
+            if (File.Exists(file + ".png") && type.IsAssignableFrom(typeof(Sprite)))
             {
-                if (!File.Exists(file + ext)) continue;
-                Texture2D tex = new Texture2D(1, 1) { name = name };
-                if (type == typeof(Texture2D) || type == typeof(Texture)) return tex;
-                if (type.IsAssignableFrom(typeof(Sprite)))
-                {
-                    Sprite s = Sprite.Create(tex, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
-                    s.name = name;
-                    return s;
-                }
+                Sprite s = Sprite.Create(null, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+                s.name = name;
+                return s;
             }
             if (File.Exists(file + ".prefab") && type.IsAssignableFrom(typeof(GameObject)))
             {
                 GameObject go = new GameObject(name) { m_IsPrefab = true };
-                Sprite s = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+                Sprite s = Sprite.Create(null, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
                 s.name = name;
                 go.AddComponent<SpriteRenderer>().sprite = s;
                 return go;
@@ -60,27 +51,10 @@ namespace UnityEngine
             return null;
         }
 
-        // Fields by name; ScriptableObject-typed values become new instances filled the same way.
+        // Fields by name: strings, and ScriptableObject-typed values become new instances filled the same way.
         static object FromJson(JsonElement e, Type t)
         {
-            if (e.ValueKind == JsonValueKind.Null) return null;
             if (t == typeof(string)) return e.GetString();
-            if (t == typeof(bool)) return e.GetBoolean();
-            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
-            if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t);
-            if (t.IsArray)
-            {
-                Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
-                int i = 0;
-                foreach (JsonElement x in e.EnumerateArray()) a.SetValue(FromJson(x, t.GetElementType()), i++);
-                return a;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(t);
-                foreach (JsonElement x in e.EnumerateArray()) list.Add(FromJson(x, t.GetGenericArguments()[0]));
-                return list;
-            }
             object o = Activator.CreateInstance(t, true);
             foreach (JsonProperty p in e.EnumerateObject())
             {

@@ -1,8 +1,6 @@
-// Stand-in for Unity's SceneManager, Scene, LoadSceneMode (UnityEngine.SceneManagement): scenes are Host.AddScene build actions.
+// Stand-in for Unity's SceneManager and Scene (UnityEngine.SceneManagement): scenes are Host.AddScene build actions.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public struct Scene
     {
         readonly string m_Name;

@@ -5,10 +5,9 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            T so = (T)Activator.CreateInstance(typeof(T), true);
             so.Created();
             return so;
         }

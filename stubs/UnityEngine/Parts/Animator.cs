@@ -34,7 +34,7 @@ namespace UnityEngine
 
         // An unknown hash is ignored (Unity warns that the state could not be found). Without a time,
         // a state that is already playing keeps its time, another one starts at 0.
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             string name;
             if (!names.TryGetValue(stateNameHash, out name)) return;

@@ -25,7 +25,6 @@ namespace UnityEngine
         public bool isPlaying { get { return playing; } }
 
         public void Play() { playing = clip != null; time = 0f; }
-        public void Stop() { playing = false; }
 
         // A one-shot stops when its clip has played through; audio runs in real time (timeScale does not
         // touch it), at |pitch| speed.

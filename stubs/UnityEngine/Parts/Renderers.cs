@@ -24,9 +24,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
     }
 
     public class Shader : Object

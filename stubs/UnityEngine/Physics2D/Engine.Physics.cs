@@ -198,8 +198,8 @@ namespace UnityEngine
             object arg = p.trigger ? (object)other.c
                 : new Collision2D(other.c, other.rb, new[] { new ContactPoint2D(p.point, self.rb) });
             GameObject go = self.c.gameObject;
-            Engine.SendPhysicsMessage(go, message, arg);
-            if (self.rb != null && self.rb.gameObject != go) Engine.SendPhysicsMessage(self.rb.gameObject, message, arg);
+            Engine.SendMessage(go, message, arg);
+            if (self.rb != null && self.rb.gameObject != go) Engine.SendMessage(self.rb.gameObject, message, arg);
         }
     }
 }

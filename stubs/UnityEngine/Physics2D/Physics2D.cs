@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = -1)
         {
             RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
             return hits.Length > 0 ? hits[0] : new RaycastHit2D();
@@ -38,7 +38,7 @@ namespace UnityEngine
             return t0 <= t1;
         }
 
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = -1)
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask)
         {
             return PhysicsWorld.Shapes(layerMask)
                 .Where(s => Math.Abs(s.center.x - point.x) <= s.half.x + size.x / 2f && Math.Abs(s.center.y - point.y) <= s.half.y + size.y / 2f)

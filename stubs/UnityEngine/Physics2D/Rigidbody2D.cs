@@ -6,7 +6,7 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
 
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public bool isKinematic
         {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
