@@ -53,6 +53,7 @@ namespace EvteVan.Runtime
             {
                 Debug.LogError(e);
                 result?.Invoke(false);
+                yield break;
             }
 
             var isExecute = true;
@@ -69,6 +70,7 @@ namespace EvteVan.Runtime
             {
                 Debug.LogError(e);
                 result?.Invoke(false);
+                yield break;
             }
 
             yield return new WaitWhile(() => { return isExecute; });

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using EvteVan.Runtime;
 using UnityEngine;
 using Xunit;
@@ -15,6 +17,19 @@ public class BuildChannelTests
         public Action<bool> Finish;
         public override bool SyncExecute(BuildContext context) { Para = context.GetPara(); return Sync; }
         public override void AsyncExecute(BuildContext context, Action<bool> onResult) { Finish = onResult; }
+    }
+
+    class Crashing : BuildConfigBase
+    {
+        public bool InAsync;
+        public override bool SyncExecute(BuildContext context) { if (!InAsync) throw new InvalidOperationException("sync"); return true; }
+        public override void AsyncExecute(BuildContext context, Action<bool> onResult) { throw new InvalidOperationException("async"); }
+    }
+
+    static IEnumerator ThenEnd(IEnumerator step, Action ended)
+    {
+        yield return step;
+        ended();
     }
 
     [Fact]
@@ -54,5 +69,22 @@ public class BuildChannelTests
         ChannelConfig config = ChannelSetting.Instance.Config;
         Assert.Equal("Default", config.Name);
         Assert.Equal("com.default.game", config.ApplicationIdentifier);
+    }
+    [Fact]
+    public void AStepThatThrowsReportsFailureOnceAndEnds()
+    {
+        Host.Reset();
+        Runner runner = new GameObject("Runner").AddComponent<Runner>();
+        foreach (bool inAsync in new[] { false, true })
+        {
+            BuildContext context = new BuildContext();
+            context.PushPara("a");
+            List<bool> results = new List<bool>();
+            bool ended = false;
+            runner.StartCoroutine(ThenEnd(new Crashing { InAsync = inAsync }.Execute(context, results.Add), () => ended = true));
+            Host.Frame(3);
+            Assert.Equal(new[] { false }, results);
+            Assert.True(ended);
+        }
     }
 }
