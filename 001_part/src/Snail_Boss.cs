@@ -532,7 +532,7 @@ public class Snail_Boss : MonoBehaviour
 
     private Transform GetChasingTarget()
     {
-        return null;
+        return _targetList[0];
     }
 
     private void Eat(Collider2D collider)

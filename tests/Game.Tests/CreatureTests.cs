@@ -106,4 +106,37 @@ public class CreatureTests
         Host.Frame(10);
         Assert.True(snail.transform.localScale.x < 0f && snail.transform.position.x < x);    // turned at its end point
     }
+    [Fact]
+    public void TheSnailBossTurnsToChaseThePrisonerInItsHuntRange()
+    {
+        Snail_Boss boss = null;
+        Play(() =>
+        {
+            GameObject go = new GameObject("SnailBoss");
+            go.transform.position = new Vector3(5f, 1f);
+            go.SetActive(false);
+            boss = go.AddComponent<Snail_Boss>();
+            boss.animator = go.AddComponent<Animator>();
+            boss.spriteRenderer = go.AddComponent<SpriteRenderer>();
+            boss.shellCollider = go.AddComponent<BoxCollider2D>();
+            boss.shellCollider.isTrigger = true;
+            SnailBossTimeLog timeLog = go.AddComponent<SnailBossTimeLog>();
+            Host.SetField(timeLog, "_boss", boss);
+            Host.SetField(boss, "_timeLog", timeLog);
+            Host.SetField(boss, "_rigidbody2D", go.AddComponent<Rigidbody2D>());
+            Host.SetField(boss, "_frontSnailCollision", go.AddComponent<SnailCollision>());
+            Host.SetField(boss, "_upSnailCollision", go.GetComponent<SnailCollision>());
+            Host.SetField(boss, "_snailObjectManager", go.AddComponent<SnailObjectManager>());
+            Host.SetField(boss, "_initState", Snail_Boss.SnailState.MOVE_NORMAL);
+            Host.SetField(boss, "_minX", -12f);
+            Host.SetField(boss, "_maxX", 12f);
+            go.SetActive(true);
+            Host.SetField(Trigger("HuntRange", new Vector2(0f, 1f), new Vector2(20f, 2f)).AddComponent<SnailBossHuntRange>(), "_boss", boss);
+        });
+        Host.Frame(100);
+        float x = boss.transform.position.x;
+        Host.Frame(10);
+        Assert.Equal(Snail_Boss.SnailState.MOVE_CHASING, boss.snailState);
+        Assert.True(boss.transform.localScale.x < 0f && boss.transform.position.x < x);     // turned round and comes at him
+    }
 }
