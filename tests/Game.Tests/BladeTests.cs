@@ -79,7 +79,9 @@ public class BladeTests
         Assert.Equal(Corpse.CorpseState.WEAPON_DIE, corpse.corpsesState);
         Assert.Equal(corpse.rigidbody2D, spike.GetComponent<FrictionJoint2D>().connectedBody);
 
-        Host.Frame(40);
+        Vector3 pinned = corpse.transform.position;
+        Host.Frame(100);
+        Assert.True((corpse.transform.position - pinned).magnitude < 0.1f);      // still on the spike 2 s later
         Assert.Equal(RigidbodyType2D.Static, ice.GetComponent<Rigidbody2D>().bodyType);
         Host.SetAxis("Horizontal", 1f);
         Host.Frame(60);

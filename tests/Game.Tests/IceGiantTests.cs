@@ -61,8 +61,7 @@ public class IceGiantTests
             Host.SetField(ball, "_cameraShake", go.AddComponent<CameraShake>());
         });
         Assert.Equal(64, ball.diameter);
-        ball.rigidbody2D.velocity = new Vector2(3f, 0f);
-        ball.rigidbody2D.angularVelocity = -3f / 0.32f * Mathf.Rad2Deg;   // rolling: the stand-in's physics does not turn sliding into spin
+        ball.rigidbody2D.velocity = new Vector2(3f, 0f);                  // pushed: it rolls
         Host.Frame(50);
         Assert.True(ball.diameter > 70);
         Assert.Equal(ball.diameter / 200f, ball.collider2D.radius);

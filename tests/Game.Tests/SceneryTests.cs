@@ -27,6 +27,7 @@ public class SceneryTests
     {
         Rigidbody2D mover = null;
         Transform looper = null;
+        SpriteRenderer coil = null;
         Play(prefab =>
         {
             GameObject go = new GameObject("Platform");
@@ -41,8 +42,21 @@ public class SceneryTests
             trigger.size = new Vector2(40f, 2f);
             trigger.isTrigger = true;
             border.AddComponent<MapBorder>();
+
+            GameObject spring = new GameObject("Spring");                       // a top hung 1 unit over its base
+            spring.SetActive(false);
+            Transform bottom = new GameObject("Bottom").transform, top = new GameObject("Top").transform;
+            bottom.position = new Vector3(6f, 0.1f);
+            top.position = new Vector3(6f, 1.1f);
+            bottom.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+            bottom.gameObject.AddComponent<SpringJoint2D>().connectedBody = top.gameObject.AddComponent<Rigidbody2D>();
+            Host.SetField(spring.AddComponent<Spring>(), "_topTransform", top);
+            Host.SetField(spring.GetComponent<Spring>(), "_bottomTransform", bottom);
+            Host.SetField(spring.GetComponent<Spring>(), "_springSpriteRenderer", coil = spring.AddComponent<SpriteRenderer>());
+            spring.SetActive(true);
         });
         Assert.Equal(0.8f, mover.transform.position.y, 1);                      // 0.8 s at 1 unit/s
+        Assert.Equal(1f, coil.transform.localScale.y, 1);                       // the spring holds its top up
         Assert.Equal(8f * Mathf.Sin(Time.time), looper.position.x, 3);         // swings 8 units either way
 
         Host.SetAxis("Horizontal", -1f);                                        // off the ground's left end

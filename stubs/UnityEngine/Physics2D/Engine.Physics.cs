@@ -1,4 +1,5 @@
-// Stand-in for Unity's 2D physics step (UnityEngine): moves bodies, pushes them out of solids, sends trigger/collision messages.
+// Stand-in for Unity's 2D physics step (UnityEngine): moves bodies, lets joints act, rolls circles on what they rest on,
+// pushes bodies out of solids, sends trigger/collision messages.
 using System;
 using System.Collections.Generic;
 
@@ -63,6 +64,11 @@ namespace UnityEngine
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                     rb.velocity += (Physics2D.gravity * rb.gravityScale + rb.force / rb.mass) * dt;
                 rb.force = Vector2.zero;
+            }
+            foreach (Joint2D joint in Object.FindObjectsOfType<Joint2D>())
+                if (joint.enabled && joint.connectedBody != null && joint.connectedBody.bodyType == RigidbodyType2D.Dynamic) joint.Act(dt);
+            foreach (Rigidbody2D rb in bodies)
+            {
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0f;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0f;
                 if (rb.freezeRotation) rb.angularVelocity = 0f;
@@ -157,7 +163,9 @@ namespace UnityEngine
             va = With(va, axis, Get(va, axis) - wa * jn);
             vb = With(vb, axis, Get(vb, axis) + wb * jn);
             float ta = InvMass(a.rb, t), tb = InvMass(b.rb, t);
-            if (ta + tb > 0f)
+            if (axis == 1 && n > 0f && a.c is CircleCollider2D && !a.rb.freezeRotation)     // rolls on what it rests on: no sliding friction
+                a.rb.angularVelocity = -(va.x - vb.x) / a.half.x * Mathf.Rad2Deg;
+            else if (ta + tb > 0f)
             {
                 float limit = (float)Math.Sqrt(Friction(a) * Friction(b)) * Math.Abs(jn);
                 float jt = Math.Max(-limit, Math.Min(limit, (Get(va, t) - Get(vb, t)) / (ta + tb)));
