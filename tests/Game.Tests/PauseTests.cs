@@ -34,6 +34,14 @@ public class PauseTests
             "_muteToggle", Add<Toggle>("Mute_Toggle", go), "_showPathToggle", Add<Toggle>("Path_Toggle", go));
         foreach (string mark in new[] { "_bgmMark", "_sfxMark", "_muteMark", "_pathMark", "_languageMark" })
             Host.SetField(menu, mark, Add<Image>(mark, go));
+        foreach (Transform control in go.transform)                           // the pad moves between the controls
+            if (control.GetComponent<Selectable>())
+            {
+                control.gameObject.AddComponent<EventTriggerListener>();
+                control.gameObject.AddComponent<PauseMenuNavigation>();
+            }
+        go.transform.Find("ContinueButton").GetComponent<Button>().navigation =
+            new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = go.transform.Find("BGM_Slider").GetComponent<Slider>() };
         return menu;
     }
 
@@ -50,7 +58,7 @@ public class PauseTests
                 new AudioSystem.EventClip { type = EventBase.EventType.BGM_S1, clip = music },
                 new AudioSystem.EventClip { type = EventBase.EventType.UI_MOVE, clip = move }
             });
-            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<StandaloneInputModule>();
             Level.Systems();
             Level.StartDoor(new Vector2(0f, 0.8f), Level.PrisonerPrefab());
             Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
@@ -104,6 +112,11 @@ public class PauseTests
         Assert.False(prisoner.control.enabled);
         Assert.False(TimeManager.GetInstance().enabled);
         Assert.Equal(0.5f, bgm.volume);                        // the music drops to the pause volume
+        Host.Frame();
+        InControl.InputManager.ActiveDevice.DPadDown.Value = 1f;
+        Host.Frame();
+        InControl.InputManager.ActiveDevice.DPadDown.Value = 0f;
+        Assert.True(Part<PauseMenuNavigation>("BGM_Slider").isSelected);  // D-pad Down: this menu's next control
 
         PauseMenu menu = Menu();                               // the sliders' and toggles' On Value Changed handlers:
         Part<Slider>("BGM_Slider").value = 0.3f;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Instantiate (UnityEngine): copies a hierarchy as Unity's serializer does, remapping inner references.
+// Stand-in for Unity's Instantiate (UnityEngine): copies a hierarchy as Unity's serializer does, remapping inner references (also in structs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -99,7 +99,7 @@ namespace UnityEngine
             object mapped;
             if (v is Object) return map.TryGetValue(v, out mapped) ? mapped : v;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || t.IsValueType && t.Assembly == engineAssembly) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
             if (v is Array a)
             {
                 Array n = Array.CreateInstance(t.GetElementType(), a.Length);
