@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // J17: a hint (SpriteTip) fades in while the player is near and out after he leaves; it and a static UI
-// hint (StaticImageTip) show the picture for the device (keyboard here) in the saved language.
+// hint (StaticImageTip) show the picture for the device (keyboard, then an Xbox pad) in the saved language.
 public class TipTests
 {
     [Fact]
@@ -54,5 +54,10 @@ public class TipTests
         Assert.True(hint.color.a > 0.9f);
         Host.Frame(55);
         Assert.True(hint.color.a < 0.05f);
+
+        InControl.InputManager.ActiveDevice.Name = "XBox 360 Controller";
+        Host.Frame();
+        InControl.InputManager.ActiveDevice.Name = "None";
+        Assert.Same(sprites[5], staticHint.sprite);               // an Xbox pad's picture
     }
 }

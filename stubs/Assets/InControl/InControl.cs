@@ -1,4 +1,5 @@
-// Stand-in for InControl (asset store): one active device, no gamepad connected, every control 0 unless a host sets it.
+// Stand-in for InControl (asset store): one active device, named "None" (no gamepad connected) and every control 0 unless a
+// host sets them.
 namespace InControl
 {
     public class InputControl
@@ -28,7 +29,7 @@ namespace InControl
 
     public class InputDevice
     {
-        public string Name { get { return "None"; } }
+        public string Name { get; set; } = "None";
 
         public InputControl Action1 { get; } = new InputControl();
         public InputControl Action2 { get; } = new InputControl();
