@@ -70,6 +70,7 @@ public class BuildChannelTests
         Assert.Equal("Default", config.Name);
         Assert.Equal("com.default.game", config.ApplicationIdentifier);
     }
+
     [Fact]
     public void AStepThatThrowsReportsFailureOnceAndEnds()
     {

@@ -106,6 +106,7 @@ public class CreatureTests
         Host.Frame(10);
         Assert.True(snail.transform.localScale.x < 0f && snail.transform.position.x < x);    // turned at its end point
     }
+
     [Fact]
     public void TheSnailBossTurnsToChaseThePrisonerInItsHuntRange()
     {

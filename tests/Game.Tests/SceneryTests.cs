@@ -50,9 +50,10 @@ public class SceneryTests
             top.position = new Vector3(6f, 1.1f);
             bottom.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
             bottom.gameObject.AddComponent<SpringJoint2D>().connectedBody = top.gameObject.AddComponent<Rigidbody2D>();
-            Host.SetField(spring.AddComponent<Spring>(), "_topTransform", top);
-            Host.SetField(spring.GetComponent<Spring>(), "_bottomTransform", bottom);
-            Host.SetField(spring.GetComponent<Spring>(), "_springSpriteRenderer", coil = spring.AddComponent<SpriteRenderer>());
+            Spring hung = spring.AddComponent<Spring>();
+            Host.SetField(hung, "_topTransform", top);
+            Host.SetField(hung, "_bottomTransform", bottom);
+            Host.SetField(hung, "_springSpriteRenderer", coil = spring.AddComponent<SpriteRenderer>());
             spring.SetActive(true);
         });
         Assert.Equal(0.8f, mover.transform.position.y, 1);                      // 0.8 s at 1 unit/s

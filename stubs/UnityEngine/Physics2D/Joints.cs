@@ -86,10 +86,12 @@ namespace UnityEngine
 
         internal override void Act(float dt)
         {
-            Vector2 d = connectedBody.transform.position - transform.position, v = BaseVelocity;
-            if (d.magnitude == 0f) return;
-            float stretch = d.magnitude - distance, speed = Vector2.Dot(connectedBody.velocity - v, d.normalized);
-            connectedBody.velocity -= d.normalized * ((Stiffness * stretch + Damping * speed) * dt);
+            Vector2 d = connectedBody.transform.position - transform.position;
+            float length = d.magnitude;
+            if (length == 0f) return;
+            Vector2 axis = d / length;
+            float speed = Vector2.Dot(connectedBody.velocity - BaseVelocity, axis);
+            connectedBody.velocity -= axis * ((Stiffness * (length - distance) + Damping * speed) * dt);
         }
     }
 
