@@ -88,7 +88,7 @@ public class AnimatorTime : BaseTimeLog
         base.LoadToSaveEvent();
 
         _animator.enabled = true;
-        _animator.Play("Main", 0, _tempNormalize / _animTime);
+        _animator.Play("Main", 0, _tempNormalize);
     }
 
     protected override void SaveToLoadEvent()

@@ -69,7 +69,7 @@ public class Blade : Conductor
 
     private void Update()
     {
-        transform.Rotate(0, 0, _currentRotateSpeed * Time.fixedDeltaTime, Space.Self);
+        transform.Rotate(0, 0, _currentRotateSpeed * Time.deltaTime, Space.Self);
 
         foreach (var kv in new Dictionary<GameObject, Joint2D>(_deadBodies))
         {

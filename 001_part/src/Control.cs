@@ -198,7 +198,7 @@ public class Control : MonoBehaviour
     {
         float h = CrossPlatformInputManager.GetAxis("Horizontal");
         if (h == 0)
-            h = (Mathf.Abs(input.DPadLeft) > input.DPadRight) ? input.DPadLeft : input.DPadRight;
+            h = (Mathf.Abs(input.DPadLeft) > input.DPadRight) ? -input.DPadLeft : input.DPadRight;
         if (h == 0)
             h = input.LeftStickX;
         _pri.Move(h);

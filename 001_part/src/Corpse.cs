@@ -346,7 +346,7 @@ public class Corpse : MonoBehaviour
         groundSize.x += pri.Get_groundedSizeOff();
         groundSize.y = 0.05f;
         groundPoint = center;
-        groundPoint.y -= (size.y - groundPoint.y / 4) / 2f;
+        groundPoint.y -= (size.y - groundSize.y / 4) / 2f;
     }
 
     /// <summary>
@@ -553,6 +553,7 @@ public class Corpse : MonoBehaviour
                 corpse.corpsesState != CorpseState.FIRE_STAY)
             {
                 corpse.rigidbody2D.constraints = RigidbodyConstraints2D.None;
+                corpse.effectTimer = 0f;
                 corpse.SwitchState(CorpseState.FIRE_STAY, false);
             }
         }
@@ -563,7 +564,7 @@ public class Corpse : MonoBehaviour
     /// </summary>
     public bool CheckOnGround()
     {
-        Collider2D[] results = Physics2D.OverlapBoxAll(groundPoint, groundSize, 0, _whatIsGround);
+        Collider2D[] results = Physics2D.OverlapBoxAll(groundPoint - center + (Vector2)collider2D.bounds.center, groundSize, 0, _whatIsGround);
         if (results.Length > 0)
         {
             _isOnGround = true;
@@ -598,6 +599,7 @@ public class Corpse : MonoBehaviour
                 corpse.corpsesState != CorpseState.FIRE_STAY)
             {
                 corpse.rigidbody2D.constraints = RigidbodyConstraints2D.None;
+                corpse.effectTimer = 0f;
                 corpse.SwitchState(CorpseState.FIRE_STAY, false);
             }
         }
@@ -689,6 +691,7 @@ public class Corpse : MonoBehaviour
                     corpse.corpsesState != CorpseState.FIRE_STAY)
                     {
                         corpse.rigidbody2D.constraints = RigidbodyConstraints2D.None;
+                        corpse.effectTimer = 0f;
                         corpse.SwitchState(CorpseState.FIRE_STAY, false);
                     }
                 }

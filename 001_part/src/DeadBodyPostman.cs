@@ -153,7 +153,7 @@ public class DeadBodyPostman : MonoBehaviour
         switch (_driftDirection)
         {
             case Direction.UP:
-                if (Mathf.Abs(rigidbody2D.velocity.y) >= _speed)
+                if (rigidbody2D.velocity.y >= _speed)
                 {
                     addForce = Vector2.zero;
                 }
@@ -164,7 +164,7 @@ public class DeadBodyPostman : MonoBehaviour
 
                 break;
             case Direction.DOWN:
-                if (Mathf.Abs(rigidbody2D.velocity.y) >= _speed)
+                if (rigidbody2D.velocity.y <= -_speed)
                 {
                     addForce = Vector2.zero;
                 }
@@ -175,7 +175,7 @@ public class DeadBodyPostman : MonoBehaviour
 
                 break;
             case Direction.LEFT:
-                if (Mathf.Abs(rigidbody2D.velocity.x) >= _speed)
+                if (rigidbody2D.velocity.x <= -_speed)
                 {
                     addForce = Vector2.zero;
                 }
@@ -186,7 +186,7 @@ public class DeadBodyPostman : MonoBehaviour
 
                 break;
             case Direction.RIGHT:
-                if (Mathf.Abs(rigidbody2D.velocity.x) >= _speed)
+                if (rigidbody2D.velocity.x >= _speed)
                 {
                     addForce = Vector2.zero;
                 }

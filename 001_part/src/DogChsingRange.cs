@@ -52,7 +52,7 @@ public class DogChsingRange : MonoBehaviour
 
         if(_targetList.Count != 0)//范围内有可能的目标
         {
-            if(_currTarget)
+            if(_currTarget && _targetList.Contains(_currTarget))
                 _dog.PrisonerInRange();
             else
             {

@@ -31,7 +31,6 @@ public class EndingAnim : MonoBehaviour {
     //检测按键
     void CheckAnyKey()
     {
-        LoadHomeScene();
         if (Input.anyKey)
         {
             LoadHomeScene();

@@ -11,7 +11,7 @@ public class EscapeDoor_OneMan : EscapeDoor
     //跟父类功能重叠
     private void Init()
     {
-
+        base.Init();
     }
 
 }

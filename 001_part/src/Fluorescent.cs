@@ -211,6 +211,6 @@ public class Fluorescent : MonoBehaviour
         _curBlinkInterval = UnityEngine.Random.Range(_minBlinkInterval, _maxBlinkInterval);
         _curOnDuration = UnityEngine.Random.Range(_minOnDuration, _maxOnDuration);
         _curOffDuration = UnityEngine.Random.Range(_minOffDuration, _maxOffDuration);
-        _curBlinkTime = UnityEngine.Random.Range(_minBlinkTime, _maxBlinkTime);
+        _curBlinkTime = UnityEngine.Random.Range(_minBlinkTime, _maxBlinkTime + 1);
     }
 }

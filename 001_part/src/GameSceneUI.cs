@@ -45,11 +45,11 @@ public class GameSceneUI : MonoBehaviour
         return _hasReset;
     }
 
-    private int getSpriteIdx(int idx)
+    private int getSpriteIdx(int idx, int length)
     {
         int language = PlayerPrefs.GetInt("Language", 0);
 
-        return language * LevelTarget.Length / 2 + idx;
+        return language * length / 2 + idx;
     }
     /// <summary>
     /// 改变语言
@@ -63,13 +63,13 @@ public class GameSceneUI : MonoBehaviour
         if (LevelTarget.Length > 0)
         {
             transform.Find("Label_MainTarget").
-            GetComponent<Image>().sprite = LevelTarget[getSpriteIdx(0)];
+            GetComponent<Image>().sprite = LevelTarget[getSpriteIdx(0, LevelTarget.Length)];
         }
 
         if (LevelExtraTarget.Length > 0)
         {
-            transform.Find("Label_MainTarget").
-            GetComponent<Image>().sprite = LevelExtraTarget[getSpriteIdx(0)];
+            transform.Find("Label_ExtraTarget").
+            GetComponent<Image>().sprite = LevelExtraTarget[getSpriteIdx(0, LevelExtraTarget.Length)];
         }
     }
 

@@ -131,5 +131,6 @@ public class GameText : MonoBehaviour
     {
         newDialogue = str;
         startChangeDialogue = true;
+        disappearTimer = 0;
     }
 }

@@ -33,19 +33,19 @@ public class Gas : MonoBehaviour
 
     protected virtual void Awake()
     {
-        if (this.transform.eulerAngles.z == 270)
+        if (Mathf.RoundToInt(this.transform.eulerAngles.z) == 270)
         {
             this._gasDirection = GasDir.DOWN;
         }
-        else if (this.transform.eulerAngles.z == 90)
+        else if (Mathf.RoundToInt(this.transform.eulerAngles.z) == 90)
         {
             this._gasDirection = GasDir.UP;
         }
-        else if (this.transform.eulerAngles.z == 0)
+        else if (Mathf.RoundToInt(this.transform.eulerAngles.z) == 0)
         {
             this._gasDirection = GasDir.RIGHT;
         }
-        else if (this.transform.eulerAngles.z == 180)
+        else if (Mathf.RoundToInt(this.transform.eulerAngles.z) == 180)
         {
             this._gasDirection = GasDir.LEFT;
         }
@@ -97,6 +97,7 @@ public class Gas : MonoBehaviour
 
     protected virtual bool TakeEffect()
     {
+        this._objects.RemoveAll(item => !item);
         if (this._objects.Count == 0)
         {
             return false;
@@ -159,6 +160,7 @@ public class Gas : MonoBehaviour
             return;
         }
 
+        this._objects.RemoveAll(item => !item);
         if (this._objects.Count == 0)
         {
             SetRange(1);

@@ -88,7 +88,7 @@ public class GroundSpike : MonoBehaviour
             Vector2 intersectionPoint = CalIntersectionPoint(new Vector2(targetRb.gameObject.transform.position.x, targetRb.gameObject.transform.position.y));
             tempJt.autoConfigureConnectedAnchor = false;
             tempJt.connectedAnchor = new Vector2(0, 0);
-            tempJt.anchor = intersectionPoint - new Vector2(transform.position.x, transform.position.y) /10;
+            tempJt.anchor = (intersectionPoint - new Vector2(transform.position.x, transform.position.y)) /10;
             
             // 挂载滑块的刚体关节
             SliderJoint2D sliderJoint2D = gameObject.AddComponent<SliderJoint2D>();
@@ -155,7 +155,7 @@ public class GroundSpike : MonoBehaviour
     /// </summary>
     protected void ChangedAttributeByAngle()
     {
-        float current = _maxForce + Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.z);
+        float current = _maxForce * Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.z);
         if (current != _currForce)
         {
             _currForce = current;

@@ -25,10 +25,10 @@ public class HidingLight : InteractLight
         Vector2 extents = (Vector2)collider.bounds.extents;
 
         // 角落坐标
-        Vector2 leftDown = (Vector2)(collider.transform.TransformPoint(new Vector2(-extents.x, extents.y)));
-        Vector2 rightDown = (Vector2)(collider.transform.TransformPoint(extents));
-        Vector2 rightUp = (Vector2)(collider.transform.TransformPoint(-extents));
-        Vector2 leftUp = (Vector2)(collider.transform.TransformPoint(new Vector2(extents.x, -extents.y)));
+        Vector2 leftDown = center + new Vector2(-extents.x, extents.y);
+        Vector2 rightDown = center + extents;
+        Vector2 rightUp = center - extents;
+        Vector2 leftUp = center + new Vector2(extents.x, -extents.y);
 
         if (RayTrigger(collider, leftDown) || RayTrigger(collider, rightDown) || RayTrigger(collider, rightUp) || RayTrigger(collider, leftUp))
         {

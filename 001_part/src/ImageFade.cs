@@ -61,6 +61,7 @@ public class ImageFade : MonoBehaviour {
                 onFadeEnd();
             }
             SwitchState(FadeState.NONE);
+            return;
         }
 
         alpha += (1f / _fadeInTime) * Time.deltaTime;
@@ -78,6 +79,7 @@ public class ImageFade : MonoBehaviour {
                 onFadeEnd();
             }
             SwitchState(FadeState.NONE);
+            return;
         }
 
         alpha -= (1f / _fadeOutTime) * Time.deltaTime;

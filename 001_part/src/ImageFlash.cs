@@ -132,7 +132,7 @@ public class ImageFlash : MonoBehaviour
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                                         _sprite.color.a - deltaAlpha * Time.deltaTime);
 
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             if (time <= 0)
                 break;
         }
@@ -159,7 +159,7 @@ public class ImageFlash : MonoBehaviour
             time -= Time.deltaTime;
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                                         _sprite.color.a + deltaAlpha * Time.deltaTime);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             if (time <= 0)
                 break;
         }
@@ -175,7 +175,7 @@ public class ImageFlash : MonoBehaviour
         while (true)
         {
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             if (time <= 0)
                 break;
         }
@@ -188,7 +188,7 @@ public class ImageFlash : MonoBehaviour
         while (true)
         {
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             if (time <= 0)
                 break;
         }
@@ -199,7 +199,7 @@ public class ImageFlash : MonoBehaviour
     {
         float time = _bigShowTime;
         transform.position = _bigPosition;
-        transform.localScale = transform.localScale * _scale;
+        transform.localScale = initScale * _scale;
         _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b, 0);
         Debug.Log("ShowBigSprite");
         yield return new WaitForSeconds(0.5f);
@@ -208,7 +208,7 @@ public class ImageFlash : MonoBehaviour
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                                 (_bigShowTime - time) / _bigShowTime);
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         yield return new WaitForSeconds(_bigStayTime);
         StartCoroutine(ScaleSprite());
@@ -223,7 +223,7 @@ public class ImageFlash : MonoBehaviour
             transform.position -= positionStep * Time.deltaTime;
             transform.localScale -= scaleStep * Time.deltaTime;
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         StartCoroutine(Disappear());
     }

@@ -292,7 +292,7 @@ public class ItemInHome : MonoBehaviour
 
     protected void CommonTriggerEnter(Collider2D collider2D)
     {
-        if (collider2D.CompareTag("Player"))
+        if (collider2D.CompareTag("Player") && _itemState != ItemState.ENTER)
         {
             SwitchState(ItemState.SHOW);
         }

@@ -209,7 +209,7 @@ public class KuriBall : LittleCreature
 
         if (_rightHit || _leftHit)
         {
-            _moveForce = -_moveForce;
+            _moveForce = _rightHit ? -Mathf.Abs(_moveForce) : Mathf.Abs(_moveForce);
             ChangeDir();
             _rigidbody2D.AddForce(new Vector2(_moveForce, 0));
         }

@@ -44,7 +44,7 @@ public class LevelDoor : MonoBehaviour
     }
     
     void languageChange(GameObject sender, EventBase.EventType eventType) {
-        UseDoor(true);
+        UseDoor(_useThisDoor);
     }
     /// <summary>
     /// 初始化关卡门信息

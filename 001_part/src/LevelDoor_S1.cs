@@ -46,8 +46,8 @@ public class LevelDoor_S1 : LevelDoor
         }
         if (Gloab.IsTrue == true)
         {
-            EnterGame();
             HideChoose();
+            EnterGame();
             Gloab.IsTrue = false;
         }
     }

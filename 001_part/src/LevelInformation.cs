@@ -246,10 +246,6 @@ public class LevelInformation
                         _hasPass = false;
                     }
                 }
-                else
-                {
-                    _hasPass = false;
-                }
             
                 if (PlayerPrefs.HasKey(_levelName+"FinishExtra"))
                 {
@@ -271,10 +267,6 @@ public class LevelInformation
             {
                 _isUnlock = false;
             }
-        }
-        else
-        {
-            _isUnlock = false;
         }
         
         PlayerPrefs.Save();

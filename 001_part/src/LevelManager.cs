@@ -157,6 +157,7 @@ public class LevelManager : MonoBehaviour
         if (_levelInformation.Get_nextReverseLevelName() == "NULL")
         {
             TransitionScene.GetInstance().LoadScene("Home_0", true);
+            return;
         }
         TransitionScene.GetInstance().LoadScene(_levelInformation.Get_nextReverseLevelName(), false);
     }
@@ -256,7 +257,7 @@ public class LevelManager : MonoBehaviour
                 int specialWallDestroyCount = 0;
                 for (int i = 0; i < listGo.Length; ++i)
                 {
-                    if (listGo[i].isDestroyed || listGo[i].isStartDestroy)
+                    if (!listGo[i].isDestroyed && !listGo[i].isStartDestroy)
                     {
                         continue;;
                     }

@@ -312,7 +312,7 @@ public class LevelMenu : Menu
         _arrow3.SetActive(false);
         _arrow4.SetActive(false);
         _arrow5.SetActive(false);
-        GameObject arrow = new GameObject();
+        GameObject arrow = _arrow;
 
         if (button.GetComponent<LevelButton>())
         {

@@ -41,8 +41,8 @@ public class LightShake : MonoBehaviour {
             // 处于原位，向外晃动
             if (_lightObject.transform.position == _originPos)
             {
-                float i = Random.Range(-1, 1);
-                float j = Random.Range(-1, 1);
+                float i = Random.Range(-1, 2);
+                float j = Random.Range(-1, 2);
                 Vector3 offest = new Vector3(i, j, 0);
                 // 更新位置
                 _lightObject.transform.position += offest * _shakeRange * Time.deltaTime;

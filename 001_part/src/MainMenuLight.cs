@@ -43,7 +43,7 @@ public class MainMenuLight : MonoBehaviour
         else
         {
             Vector2 currentSzie = _lightRect.sizeDelta;
-            Vector2 newSize = Vector2.Lerp(currentSzie, _targetSize, _curBlinkTime - _timer);
+            Vector2 newSize = Vector2.Lerp(currentSzie, _targetSize, Time.deltaTime / (_curBlinkTime - _timer));
             _lightRect.sizeDelta = newSize;
             _circleRect.sizeDelta = newSize;
             _timer += Time.deltaTime;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class NS_Content : MonoBehaviour
+public class NS_Content
 {
     float _time;                // 显示剧本需要等待的时间
     List<string> _content;      // 剧本内容

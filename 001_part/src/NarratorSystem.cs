@@ -99,6 +99,11 @@ public class NarratorSystem : MonoBehaviour
     // 死亡状态的固定刷新块
     void DeathFixedUpdate()
     {
+        if(_deathNarratorList.Count == 0)   // 没有死亡剧本时继续显示关卡剧本
+        {
+            SwitchState(Narrator_State.SHOW);
+            return;
+        }
         if(!showPictrue)
         {
             // 随机选择一组死亡对白
@@ -242,7 +247,7 @@ public class NarratorSystem : MonoBehaviour
 
     IEnumerator ShowDeathPictureNarrator(int num)
     {
-        SwitchState(Narrator_State.SHOW);
+        SwitchState(Narrator_State.NONE);
         TypewriterText.GetInstance().Reset();
 
         int count = _deathNarratorPictureList[num].Count;
@@ -286,7 +291,7 @@ public class NarratorSystem : MonoBehaviour
 
     IEnumerator ShowEscapePictureNarrator(int num)
     {
-        SwitchState(Narrator_State.SHOW);
+        SwitchState(Narrator_State.NONE);
         TypewriterText.GetInstance().Reset();
 
         int currRescuedIndex = LevelManager.GetInstance().rescuedCount-1;
@@ -368,7 +373,7 @@ public class NarratorSystem : MonoBehaviour
                 switch (name)
                 {
                     case "Time":
-                        time = float.Parse(value); break;
+                        time = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
                     case "Picture":
                         picture = value; break;
                     case "Content":
@@ -428,7 +433,7 @@ public class NarratorSystem : MonoBehaviour
             if (!Resources.Load(path))
             {
                 Debug.Log("ReadEscapeNarratorXML not funded:  " + path);
-                return;
+                continue;
             }
 
             TextAsset textAesset = (TextAsset)Resources.Load(path);

@@ -16,6 +16,7 @@ public class ParticleTime : BaseTimeLog
     public override void SaveTime()
     {
         base.SaveTime();
+        _timeList.Add(_particleSystem.time);
     }
 
     public override bool LoadTime()
@@ -25,6 +26,8 @@ public class ParticleTime : BaseTimeLog
             return false;
         }
         base.LoadTime();
+        _particleSystem.time = _timeList[_timeList.Count - 1];
+        _timeList.RemoveAt(_timeList.Count - 1);
         return true;
     }
 

@@ -34,7 +34,7 @@ public class PauseMenuNavigation : MonoBehaviour
 
     void Update()
     {
-
+        input = InputManager.ActiveDevice;
         if (!(isSelected))
             return;
 

@@ -380,7 +380,7 @@ public class Prisoner : MonoBehaviour
         if (GetComponent<PolygonCollider2D>() || transform.Find("Body").GetComponent<PolygonCollider2D>())
         {
             PolygonCollider2D polygonCollider2D = null;
-            polygonCollider2D = transform.Find("Body").GetComponent<PolygonCollider2D>();
+            polygonCollider2D = GetComponent<PolygonCollider2D>() ? GetComponent<PolygonCollider2D>() : transform.Find("Body").GetComponent<PolygonCollider2D>();
             _collisionWidth = polygonCollider2D.bounds.extents.x + _checkWallDistance;
             _collisionHeight = polygonCollider2D.bounds.extents.y;          
         }
@@ -747,6 +747,12 @@ public class Prisoner : MonoBehaviour
             _idleAnimationList.Add("DAMP");
         }
         _fakeLiquid = liquid;
+
+        foreach (Coroutine coroutine in _dryCoroutineList)
+        {
+            StopCoroutine(coroutine);
+        }
+        _dryCoroutineList.Clear();
 
         //熄灭火焰
         PutOutTorchFire();

@@ -48,7 +48,7 @@ public class PrisonerIDCard : MonoBehaviour
 
     public bool UnlockCardBack()
     {
-        if (((_cardBackTextContent.Length != 0) && (_unlockCardsBackCount == _cardBackTextContent.Length)) || ((_cardBackImageContent.Length != 0) && (_unlockCardsBackCount == _cardBackImageContent.Length)))
+        if (((_cardBackTextContent.Length != 0) && (_unlockCardsBackCount == _cardBackTextContent.Length)) || ((_cardBackImageContent.Length != 0) && (_unlockCardsBackCount == _cardBackImageContent.Length)) || (_cardBackTextContent.Length == 0 && _cardBackImageContent.Length == 0))
             return false;
 
         _unlockCardsBackCount++;
@@ -109,6 +109,7 @@ public class PrisonerIDCard : MonoBehaviour
     /// <param name="pri">新囚犯囚犯</param>
     public void AddNewCard(Prisoner pri)
     {
+        cardType = CardType.INFORMATION;
         ShowCardFront();
 
         GameObject card = Instantiate(_cardFrontPrefab, transform);

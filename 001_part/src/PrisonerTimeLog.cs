@@ -100,9 +100,9 @@ public class PrisonerTimeLog : BaseTimeLog
         #endregion
 
         #region 氧气
-        _prisoner.currOxygen = _oxygenList[_oxygenList.Count - 1];
         if (_prisoner.oxygenBar)
         {
+            _prisoner.currOxygen = _oxygenList[_oxygenList.Count - 1];
             _prisoner.oxygenBar.transform.localScale = _oxygenBarScaleList[_oxygenBarScaleList.Count - 1];
             if (_prisoner.oxygenBar.activeInHierarchy)
             {
@@ -143,8 +143,11 @@ public class PrisonerTimeLog : BaseTimeLog
         _preVelList.RemoveAt(_preVelList.Count - 1);
         _prisonerStateList.RemoveAt(_prisonerStateList.Count - 1);
         _frictionStatesList.RemoveAt(_frictionStatesList.Count - 1);
-        _oxygenList.RemoveAt(_oxygenList.Count - 1);
-        _oxygenBarScaleList.RemoveAt(_oxygenBarScaleList.Count - 1);
+        if (_prisoner.oxygenBar)
+        {
+            _oxygenList.RemoveAt(_oxygenList.Count - 1);
+            _oxygenBarScaleList.RemoveAt(_oxygenBarScaleList.Count - 1);
+        }
         _rigidbodyTypeList.RemoveAt(_rigidbodyTypeList.Count - 1);
         _constraints2DList.RemoveAt(_constraints2DList.Count - 1);
 

@@ -153,6 +153,7 @@ public class ProCameraScript : MonoBehaviour
                     return;
                 }
                 _tempTargets.Add(target);
+                ProCamera2D.Instance.AddCameraTarget(target.transform);
 
                 //开启zoom
                 if (_proCamera2DZoomToFitTargets)

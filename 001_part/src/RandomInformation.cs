@@ -163,7 +163,7 @@ public class RandomInformation : MonoBehaviour
                 SetPrisonerCharge(pri, "游戏开发罪");
                 return true;
             }
-            else if (pri.prisonerName == "吴小溪")
+            else if (pri.prisonerName == "孙立言")
             {
                 SetPrisonerCharge(pri, "美术设计罪");
                 return true;

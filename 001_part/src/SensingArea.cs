@@ -9,6 +9,7 @@ public class SensingArea : MonoBehaviour
     [SerializeField] Lamp _lamp;
     [Tooltip("流体关卡的荧光灯")]
     [SerializeField] Fluorescent _fluorescent;
+    private int _bodyCount;     // 区域内的角色和尸体数
     //----逻辑----
     private void Start()
     {
@@ -26,6 +27,9 @@ public class SensingArea : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D coll)
     {
+        if (!coll.CompareTag("Player") && !coll.CompareTag("Corpse"))
+            return;
+        _bodyCount++;
         if (_lamp)
         {
             _lamp.TurnOn();
@@ -37,6 +41,8 @@ public class SensingArea : MonoBehaviour
     }
     private void OnTriggerExit2D(Collider2D coll)
     {
+        if (!coll.CompareTag("Player") && !coll.CompareTag("Corpse") || --_bodyCount > 0)
+            return;
         if (_lamp)
         {
             _lamp.TurnOff();

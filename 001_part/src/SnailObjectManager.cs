@@ -80,7 +80,7 @@ public class SnailObjectManager : MonoBehaviour
 
     public void CheckObjectOnSnail()
     {
-        for (int i = 0; i < objectOnSnail.Count; ++i)
+        for (int i = objectOnSnail.Count - 1; i >= 0; --i)
         {
             int num = 0;
 
@@ -92,7 +92,7 @@ public class SnailObjectManager : MonoBehaviour
             {
                 if (!cs[j].otherRigidbody)
                 {
-                    return;
+                    break;
                 }
 
                 if (cs[j].otherRigidbody != _rigidbody2D)

@@ -222,7 +222,8 @@ public class Snail_Boss : MonoBehaviour
 
         Chasing();
 
-        _snailObjectManager.MoveOtherObjectOnSnail(_moveChasingSpeed, _dir);
+        if (snailState == SnailState.MOVE_CHASING)
+            _snailObjectManager.MoveOtherObjectOnSnail(_moveChasingSpeed, _dir);
     }
 
     private void RestFixedUpdate()

@@ -24,6 +24,7 @@ public class SnowBall : MonoBehaviour
     private SnowballTimeLog _timeLog;
 
     private float _oldRotationZ;
+    private Sprite _circleSprite;
     private float _rotationDelta = 0f;
 
     [Tooltip("雪球大小")]
@@ -89,7 +90,7 @@ public class SnowBall : MonoBehaviour
 
     private void InitVariable()
     {
-        _oldRotationZ = transform.localRotation.z;
+        _oldRotationZ = transform.rotation.eulerAngles.z;
         DrawCircle();
         AdjustCollider();
         _blinkInterval = Random.Range(_minBlinkInterval, _maxBlinkInterval); 
@@ -210,7 +211,13 @@ public class SnowBall : MonoBehaviour
         texture2D.SetPixels(colorArr);
         texture2D.Apply();
 
-        _spriteRenderer.sprite = Sprite.Create(texture2D, new Rect(0, 0, diameter, diameter), new Vector2(0.5f, 0.5f));
+        if (_circleSprite)
+        {
+            Destroy(_circleSprite.texture);
+            Destroy(_circleSprite);
+        }
+        _circleSprite = Sprite.Create(texture2D, new Rect(0, 0, diameter, diameter), new Vector2(0.5f, 0.5f));
+        _spriteRenderer.sprite = _circleSprite;
 
     }
 

@@ -75,7 +75,7 @@ public class SpriteFlash : MonoBehaviour
             time -= Time.deltaTime;
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                 _sprite.color.a - deltaAlpha * Time.deltaTime);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         } while (time > 0);
 
         if (_sprite.color.a != 0)
@@ -97,7 +97,7 @@ public class SpriteFlash : MonoBehaviour
             time -= Time.deltaTime;
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                 _sprite.color.a + deltaAlpha * Time.deltaTime);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         } while (time > 0);
 
         if (_sprite.color.a != 1)
@@ -111,7 +111,7 @@ public class SpriteFlash : MonoBehaviour
         do
         {
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         } while (time > 0);
 
         isChanging = false;
@@ -124,7 +124,7 @@ public class SpriteFlash : MonoBehaviour
         do
         {
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         } while (time > 0);
 
         isChanging = false;
@@ -146,7 +146,7 @@ public class SpriteFlash : MonoBehaviour
             _sprite.color = new Color(_sprite.color.r, _sprite.color.g, _sprite.color.b,
                 (_bigShowTime - time) / _bigShowTime);
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         yield return new WaitForSeconds(_bigStayTime);
@@ -165,7 +165,7 @@ public class SpriteFlash : MonoBehaviour
             transform.position -= positionStep * Time.deltaTime;
             transform.localScale -= scaleStep * Time.deltaTime;
             time -= Time.deltaTime;
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         
         StartCoroutine(Disappear());

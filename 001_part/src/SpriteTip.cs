@@ -199,7 +199,7 @@ public class SpriteTip : MonoBehaviour
         else
         {
             if (_spriteTipSR.color.a > 0)
-                SetSRColorAlpha(_spriteTipSR.color.a - 1 / _hideTime * Time.deltaTime);
+                SetSRColorAlpha(Mathf.Max(0, _spriteTipSR.color.a - 1 / _hideTime * Time.deltaTime));
             else
                 SwitchState(TipState.IDLE);
         }

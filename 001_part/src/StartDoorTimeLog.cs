@@ -81,7 +81,7 @@ public class StartDoorTimeLog : BaseTimeLog
         _startDoor.spriteRenderer.sprite = _originSprite;
         if (_normalizeTime > 0)
         {
-            _startDoor.animator.Play(_startDoor.Get_openAnimName(), 0, _normalizeTime / _startDoor.Get_openAnimsLength());
+            _startDoor.animator.Play(_startDoor.Get_openAnimName(), 0, _normalizeTime);
         }
         else if (_startDoor.startSpawn)
         {

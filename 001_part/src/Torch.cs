@@ -49,7 +49,7 @@ public class Torch : TransformTimeLog {
         _timerList.RemoveAt(_timerList.Count - 1);
         _inWater = _inWaterList[_inWaterList.Count - 1];
         _inWaterList.RemoveAt(_inWaterList.Count - 1);
-        if (!_inWater && _preInWater && !_spriteRenderer.enabled && _timer < _hideDelay)
+        if (!_inWater && !_spriteRenderer.enabled && _timer < _hideDelay)
         {
             Show();
             Debug.Log("Torch Fire");

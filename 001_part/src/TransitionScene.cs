@@ -74,6 +74,7 @@ public class TransitionScene : MonoBehaviour
     private GameObject _blackCurtain;
     private bool _loading = false;
     private AsyncOperation _asyncOperation;
+    private int _loadFrame;     // 非异步加载场景时的帧数
 
     // 灯
     // 这三个数组需要在转场开始之前记录，因为先把灯点亮之后再统计，会导致需要的时间过长
@@ -322,7 +323,7 @@ public class TransitionScene : MonoBehaviour
         }
         else
         {
-            if (SceneManager.GetActiveScene().name == _nextLevelName)
+            if (SceneManager.GetActiveScene().name == _nextLevelName && Time.frameCount > _loadFrame)
             {
                 SwitchState(TransitionState.INTRO);
                 return;
@@ -418,12 +419,10 @@ public class TransitionScene : MonoBehaviour
 
     private void TurnOffStateInit()
     {
-        if(!NarratorSystem.GetInstance())
+        if(NarratorSystem.GetInstance())
         {
-            return;
+            NarratorSystem.GetInstance().Disable();
         }
-
-        NarratorSystem.GetInstance().Disable();
 
         SetLight();
     }
@@ -457,6 +456,7 @@ public class TransitionScene : MonoBehaviour
         else
         {
             DestroyIceBox.ClearAutoDestroyIceBox();
+            _loadFrame = Time.frameCount;
             SceneManager.LoadScene(_nextLevelName);
         }
     }

@@ -94,6 +94,12 @@ public class TrashSpawner : MonoBehaviour {
         Trash result = null;
         for (int i = 0; i < _trashPoolList.Count; i++)
         {
+            if (!_trashPoolList[i])
+            {
+                _trashPoolList.RemoveAt(i--);
+                continue;
+            }
+
             if (_trashPoolList[i].IsSame(target))
             {
                 result = _trashPoolList[i];

@@ -66,9 +66,11 @@ public class TypewriterText : MonoBehaviour
     [HideInInspector]
     bool canShow;
 
-    int _narratorNum;
+    [HideInInspector]
+    public int _narratorNum;
 
-    bool showPicture;
+    [HideInInspector]
+    public bool showPicture;
     
  
     public static string path = "Narrator/CN/";

@@ -15,6 +15,8 @@ public class TypewriterTextTimeLog : BaseTimeLog
     private List<float> _pictureAlphaList = new List<float>();
     private List<Sprite> _spriteList = new List<Sprite>();
     private List<Vector2> _sizeList = new List<Vector2>();
+    private List<bool> _showPictureList = new List<bool>();
+    private List<int> _narratorNumList = new List<int>();
 
     public override void SaveTime()
     {
@@ -29,6 +31,8 @@ public class TypewriterTextTimeLog : BaseTimeLog
         _pictureAlphaList.Add(_typewriterText.picture.color.a);
         _spriteList.Add(_typewriterText.picture.sprite);
         _sizeList.Add(_typewriterText.picture.rectTransform.sizeDelta);
+        _showPictureList.Add(_typewriterText.showPicture);
+        _narratorNumList.Add(_typewriterText._narratorNum);
     }
 
     // 若成功读取返回true，否则返回false
@@ -53,6 +57,8 @@ public class TypewriterTextTimeLog : BaseTimeLog
         _typewriterText.ChangePictureAlpha(_pictureAlphaList[_pictureAlphaList.Count - 1]);
         _typewriterText.picture.sprite = _spriteList[_spriteList.Count - 1];
         _typewriterText.picture.rectTransform.sizeDelta = _sizeList[_sizeList.Count - 1];
+        _typewriterText.showPicture = _showPictureList[_showPictureList.Count - 1];
+        _typewriterText._narratorNum = _narratorNumList[_narratorNumList.Count - 1];
 
         _showingList.RemoveAt(_showingList.Count - 1);
         _contentList.RemoveAt(_contentList.Count - 1);
@@ -63,6 +69,8 @@ public class TypewriterTextTimeLog : BaseTimeLog
         _pictureAlphaList.RemoveAt(_pictureAlphaList.Count - 1);
         _spriteList.RemoveAt(_spriteList.Count - 1);
         _sizeList.RemoveAt(_sizeList.Count - 1);
+        _showPictureList.RemoveAt(_showPictureList.Count - 1);
+        _narratorNumList.RemoveAt(_narratorNumList.Count - 1);
 
         return true;
     }

@@ -50,12 +50,12 @@ public class VelocityDamageObject : MonoBehaviour
     private void CommonCollisionEnter(Collision2D collision2D)
     {
         if (_vel.magnitude >= _damageVelocity
-            || _angularVel >= _damageAngularVelocity)
+            || Mathf.Abs(_angularVel) >= _damageAngularVelocity)
         {
             Debug.Log("_vel.magnitude >= _damageVelocity:   " + (_vel.magnitude >= _damageVelocity));
             Debug.Log(_vel.magnitude);
             Debug.Log(_damageVelocity);
-            Debug.Log("_angularVel >= _damageAngularVelocity:   " + (_angularVel >= _damageAngularVelocity));
+            Debug.Log("_angularVel >= _damageAngularVelocity:   " + (Mathf.Abs(_angularVel) >= _damageAngularVelocity));
             Debug.Log(_angularVel);
             Debug.Log(_damageAngularVelocity);
 

@@ -110,7 +110,7 @@ public class MenuTests
         Host.Frame(30);                                             // past the page's cold time
         s13.onClick.Invoke();                                       // locked: nothing
         s11.onClick.Invoke();
-        Host.Frame(110);                                            // lights off, then the loading screen
+        Host.Frame(160);                                            // lights off (in up to 1 s), then the loading screen
         TransitionScene.GetInstance().EnterNextScene();             // what the loading screen does on "Enter"
         Host.Frame(5);
         Assert.Equal("S1-1", SceneManager.GetActiveScene().name);

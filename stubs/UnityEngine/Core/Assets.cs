@@ -27,13 +27,16 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         Rect m_Rect;
+        Texture2D m_Texture;
 
         public Rect rect { get { return m_Rect; } }
+        public Texture2D texture { get { return m_Texture; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
             s.m_Rect = rect;
+            s.m_Texture = texture;
             return s;
         }
     }

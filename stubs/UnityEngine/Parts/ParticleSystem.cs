@@ -1,4 +1,4 @@
-// Stand-in for Unity's ParticleSystem (UnityEngine): play state and bursts; no particles are simulated.
+// Stand-in for Unity's ParticleSystem (UnityEngine): play state, playback time and bursts; no particles are simulated.
 using System;
 
 namespace UnityEngine
@@ -28,6 +28,7 @@ namespace UnityEngine
         public bool isPlaying { get { return playing; } }
         public bool isStopped { get { return !playing && !paused; } }
         public int particleCount { get { return 0; } }
+        public float time { get; set; }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         public void Play() { playing = true; paused = false; }
