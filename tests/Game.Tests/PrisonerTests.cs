@@ -4,14 +4,17 @@ using Xunit;
 // J10, J11, the prisoner's part of J12 and his escape: a level's prisoner (StateManager and its states), driven through Control.
 public class PrisonerTests
 {
-    // A level as the program builds it: its systems, a start door over ground, and what the test adds. Returns the first prisoner.
-    static Prisoner Play(Vector2 door, System.Action extra)
+    // A level as the program builds it: its systems, a start door over ground, and what the test adds (to the scene and to
+    // the prisoner prefab). Returns the first prisoner.
+    static Prisoner Play(Vector2 door, System.Action extra, System.Action<Prisoner> prefab = null)
     {
         Host.Reset();
         Host.AddScene("S1-1", () =>
         {
             Level.Systems();
-            Level.StartDoor(door, Level.PrisonerPrefab());
+            Prisoner prisoner = Level.PrisonerPrefab();
+            prefab?.Invoke(prisoner);
+            Level.StartDoor(door, prisoner);
             Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
             extra();
         });
@@ -138,5 +141,53 @@ public class PrisonerTests
         });
         Host.Frame(30);
         Assert.True(prisoner.rigidbody2D.velocity.x > prisoner.Get_maxSpeed());   // standing still, he is not slowed in a wind
+    }
+
+    [Fact]
+    public void TheGamepadsDPadWalksHimLeft()
+    {
+        Prisoner prisoner = Play(new Vector2(0f, 0.8f), () => { });
+        InControl.InputManager.ActiveDevice.DPadLeft.Value = 1f;
+        Host.Frame(20);
+        InControl.InputManager.ActiveDevice.DPadLeft.Value = 0f;
+        Assert.True(prisoner.transform.position.x < -0.5f);
+    }
+
+    // Rule: a corpse's ground check probes under its feet where it lies now, at any height.
+    [Fact]
+    public void ACorpseThatFellOntoAHighLedgeIsOnGround()
+    {
+        Prisoner prisoner = Play(new Vector2(0f, 5.8f), () =>
+        {
+            Level.Box("Ledge", new Vector2(0f, 4.5f), new Vector2(8f, 1f));
+            BladeTests.Trigger("FireZone", new Vector2(0f, 6.9f), 1f, 0.3f).AddComponent<FireZone>();
+        });
+        Host.SetField(prisoner.Get_corpsePrefab(), "_dirCollideDetectPrefab", Host.Prefab("DirectionCollide"));
+        Host.Press("Jump");                                      // into the fire over his head
+        Host.Frame();
+        Host.Release("Jump");
+        Host.Frame(20);
+        Corpse corpse = Assert.Single(Object.FindObjectsOfType<Corpse>());
+        for (int i = 0; i < 100 && corpse.transform.position.y > 5.33f; i++) Host.Frame();
+        Assert.Equal(5.32f, corpse.transform.position.y, 1);     // it fell back onto the ledge, running
+        Assert.True(corpse.CheckOnGround());
+    }
+
+    // Rule: a prisoner whose polygon collider is on his root, or who has no oxygen bar, still comes out and rewinds.
+    [Fact]
+    public void APrisonerWithARootPolygonOrWithoutAnOxygenBarComesOutAndRewinds()
+    {
+        Prisoner prisoner = Play(new Vector2(0f, 0.8f), () => { }, p => p.gameObject.AddComponent<PolygonCollider2D>().isTrigger = true);
+        Assert.Equal(StateManager.PrisonerStateEnum.GROUND, prisoner.GetCurrentState());
+
+        prisoner = Play(new Vector2(0f, 0.8f), () => Level.Spike(new Vector2(-2f, 0.15f)), p => p.oxygenBar = null);
+        Host.SetAxis("Horizontal", -1f);
+        Host.Frame(30);
+        Host.SetAxis("Horizontal", 0f);
+        Host.SetAxis("Recall", 1f);
+        Host.Frame(10);
+        Host.SetAxis("Recall", 0f);
+        Assert.Equal(StateManager.PrisonerStateEnum.GROUND, prisoner.GetCurrentState());
+        Assert.Empty(Object.FindObjectsOfType<Corpse>());
     }
 }
