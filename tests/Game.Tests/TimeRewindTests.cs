@@ -50,4 +50,35 @@ public class TimeRewindTests
         Host.Frame(10);
         Assert.True(body.transform.position.y < start);         // and falls again
     }
+
+    // Rule: while time runs back, particles pause and the start door's opening follows its records; let go, both play on
+    // from where the records left them.
+    [Fact]
+    public void RewindingIntoTheDoorsOpeningResumesItAndItsParticlesWhereTheRecordsStood()
+    {
+        Host.Reset();
+        ParticleSystem particles = null;
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            Level.StartDoor(new Vector2(0f, 0.8f), Level.PrisonerPrefab());
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            particles = new GameObject("Dust").AddComponent<ParticleSystem>();
+            particles.gameObject.AddComponent<ParticleTime>();
+        });
+        Host.LoadScene("S1-1");
+        Animator door = StartDoor.GetInstance().animator;
+        for (int i = 0; i < 100 && !door.GetCurrentAnimatorStateInfo(0).IsName("Open"); i++) Host.Frame();
+        Host.Frame(10);
+        float opened = door.GetCurrentAnimatorStateInfo(0).normalizedTime;
+
+        TimeManager.GetInstance().StartLoad();
+        Host.Frame(2);                                           // four records back
+        Assert.False(particles.isPlaying);
+        TimeManager.GetInstance().EndLoad();
+        Host.Frame();
+        Assert.True(particles.isPlaying);
+        Assert.True(door.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.InRange(door.GetCurrentAnimatorStateInfo(0).normalizedTime, opened - 0.15f, opened - 0.02f);
+    }
 }
