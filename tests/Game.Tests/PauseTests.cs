@@ -113,9 +113,11 @@ public class PauseTests
         Assert.False(TimeManager.GetInstance().enabled);
         Assert.Equal(0.5f, bgm.volume);                        // the music drops to the pause volume
         Host.Frame();
+        InControl.InputDevice pad = InControl.InputManager.ActiveDevice;
+        InControl.InputManager.ActiveDevice = new InControl.InputDevice();   // a pad taken up after the menu was made
         InControl.InputManager.ActiveDevice.DPadDown.Value = 1f;
         Host.Frame();
-        InControl.InputManager.ActiveDevice.DPadDown.Value = 0f;
+        InControl.InputManager.ActiveDevice = pad;
         Assert.True(Part<PauseMenuNavigation>("BGM_Slider").isSelected);  // D-pad Down: this menu's next control
 
         PauseMenu menu = Menu();                               // the sliders' and toggles' On Value Changed handlers:

@@ -1,5 +1,5 @@
-// Stand-in for InControl (asset store): one active device, named "None" (no gamepad connected) and every control 0 unless a
-// host sets them.
+// Stand-in for InControl (asset store): one active device (a host may put another in its place), named "None" (no gamepad
+// connected) and every control 0 unless a host sets them.
 namespace InControl
 {
     public class InputControl
@@ -57,6 +57,6 @@ namespace InControl
 
     public static class InputManager
     {
-        public static InputDevice ActiveDevice { get; } = new InputDevice();
+        public static InputDevice ActiveDevice { get; set; } = new InputDevice();
     }
 }
