@@ -69,4 +69,33 @@ public class WaterTests
         Assert.True(corpse.transform.position.x > x + 0.5f);    // the DeadBodyPostman's current
         Assert.True(wood.transform.position.x > -2f);            // the Flow's, out of its end
     }
+
+    // Rule: a current that drifts upward holds up what falls into it, however fast it comes.
+    [Fact]
+    public void AnUpwardCurrentHoldsUpWoodFallingIntoIt()
+    {
+        Host.Reset();
+        GameObject wood = null;
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            DeadBodyPostman current = Volume<DeadBodyPostman>("Untagged", 0f);
+            Host.SetField(current, "_driftDirection", 0);             // UP
+            Host.SetField(current, "_speed", 2f);
+            Host.SetField(current, "_force", 100f);
+            wood = Level.Box("Wood", new Vector2(0f, 8f), new Vector2(0.5f, 0.5f));
+            wood.tag = "Wood";
+            wood.AddComponent<Rigidbody2D>();
+        });
+        Host.LoadScene("S1-1");
+        float lowest = 8f;
+        for (int i = 0; i < 100; i++)
+        {
+            Host.Frame();
+            lowest = Mathf.Min(lowest, wood.transform.position.y);
+        }
+        Assert.True(lowest > 0.5f);                              // stopped before the ground
+        Assert.True(wood.transform.position.y > 1f);
+    }
 }
