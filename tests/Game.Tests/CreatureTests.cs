@@ -30,23 +30,27 @@ public class CreatureTests
         return go;
     }
 
+    // A dog at x = 6, its chasing range x = 2..10 and a hiding light over them.
+    static Dog AddDog()
+    {
+        GameObject go = new GameObject("Dog");
+        go.transform.position = new Vector3(6f, 0.25f);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.5f);
+        go.AddComponent<Rigidbody2D>().freezeRotation = true;
+        go.AddComponent<SpriteRenderer>();
+        Dog dog = go.AddComponent<Dog>();
+        Host.SetField(dog, "_animator", go.AddComponent<Animator>());
+        Host.SetField(dog, "_whatIsGround", (LayerMask)(1 << Level.GroundLayer));
+        Trigger("DogChsingRange", new Vector2(6f, 1f), new Vector2(8f, 2f)).AddComponent<DogChsingRange>();
+        new GameObject("HidingLight").AddComponent<HidingLight>().transform.position = new Vector3(3f, 6f);
+        return dog;
+    }
+
     [Fact]
     public void TheDogChasesThePrisonerInRangeAndEatsHim()
     {
         Dog dog = null;
-        Play(() =>
-        {
-            GameObject go = new GameObject("Dog");
-            go.transform.position = new Vector3(6f, 0.25f);
-            go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.5f);
-            go.AddComponent<Rigidbody2D>().freezeRotation = true;
-            go.AddComponent<SpriteRenderer>();
-            dog = go.AddComponent<Dog>();
-            Host.SetField(dog, "_animator", go.AddComponent<Animator>());
-            Host.SetField(dog, "_whatIsGround", (LayerMask)(1 << Level.GroundLayer));
-            Trigger("DogChsingRange", new Vector2(6f, 1f), new Vector2(8f, 2f)).AddComponent<DogChsingRange>();
-            new GameObject("HidingLight").AddComponent<HidingLight>().transform.position = new Vector3(3f, 6f);
-        });
+        Play(() => dog = AddDog());
         dog.SendMessage("RunStateManager");                      // the entering clip's end
         float start = dog.transform.position.x;
 
@@ -108,7 +112,7 @@ public class CreatureTests
     }
 
     [Fact]
-    public void TheSnailBossTurnsToChaseThePrisonerInItsHuntRange()
+    public void TheSnailBossTurnsToChaseThePrisonerInItsHuntRangeAndLetsGoOfWhatNoLongerRidesIt()
     {
         Snail_Boss boss = null;
         Play(() =>
@@ -139,5 +143,60 @@ public class CreatureTests
         Host.Frame(10);
         Assert.Equal(Snail_Boss.SnailState.MOVE_CHASING, boss.snailState);
         Assert.True(boss.transform.localScale.x < 0f && boss.transform.position.x < x);     // turned round and comes at him
+
+        SnailObjectManager onSnail = boss.GetComponent<SnailObjectManager>();
+        onSnail.objectOnSnail.Add(Object.FindObjectOfType<Prisoner>().collider2D);    // as if he had ridden it: he stands on the ground
+        Host.Frame();
+        Assert.Empty(onSnail.objectOnSnail);
+    }
+
+    // Rule: when the one the dog chases leaves its range, it chases another still in range.
+    [Fact]
+    public void TheDogTurnsToAnotherTargetWhenItsTargetLeavesTheRange()
+    {
+        Dog dog = null;
+        GameObject first = null, second = null;
+        Play(() =>
+        {
+            dog = AddDog();
+            first = Level.Box("Player", new Vector2(3f, 0.5f), new Vector2(0.4f, 0.6f));
+            second = Level.Box("Player", new Vector2(9f, 0.5f), new Vector2(0.4f, 0.6f));
+            foreach (GameObject target in new[] { first, second })
+            {
+                target.tag = "Player";
+                target.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            }
+        });
+        dog.SendMessage("RunStateManager");
+        Host.Frame();
+        Assert.Same(first.GetComponent<Collider2D>(), DogChsingRange.instance.Get_currTarget());
+        first.transform.position = new Vector3(-10f, 0.5f);
+        Host.Frame(2);
+        Assert.Same(second.GetComponent<Collider2D>(), DogChsingRange.instance.Get_currTarget());
+    }
+
+    // Rule: a kuri ball touching a wall on its right keeps heading left, step after step.
+    [Fact]
+    public void TheKuriBallHeadsAwayFromTheWallItTouches()
+    {
+        KuriBall ball = null;
+        Play(() =>
+        {
+            Level.Box("Wall", new Vector2(7f, 1f), new Vector2(2f, 2f));
+            GameObject go = new GameObject("KuriBall");
+            go.transform.position = new Vector3(5.79f, 0.2f);
+            ball = go.AddComponent<KuriBall>();
+            ball.animator = go.AddComponent<Animator>();
+            ball.spriteRenderer = go.AddComponent<SpriteRenderer>();
+            Host.SetField(ball, "_collider2D", go.AddComponent<CircleCollider2D>());
+            go.GetComponent<CircleCollider2D>().radius = 0.2f;
+            Host.SetField(ball, "_rigidbody2D", go.AddComponent<Rigidbody2D>());
+            Host.SetField(ball, "_whatIsGround", (LayerMask)(1 << Level.GroundLayer));
+        });
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Frame();
+            Assert.True(ball.transform.localScale.x < 0f);
+        }
     }
 }
