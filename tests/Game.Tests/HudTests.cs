@@ -3,7 +3,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J8: the level HUD shows the death and rescued digits; Restart reloads the level afresh, Back goes to the main menu.
+// J8: the level HUD shows the death and rescued digits and the target labels; Restart reloads the level afresh, Back goes
+// to the main menu.
 public class HudTests
 {
     [Fact]
@@ -45,6 +46,31 @@ public class HudTests
         GameSceneUI.GetInstance().Back_To_Level_Display();
         Host.Frame();
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    // Rule: the target and extra target labels show the saved language's sprites (each list holds both languages, in halves).
+    [Fact]
+    public void TheTargetLabelsShowTheSavedLanguage()
+    {
+        Host.Reset();
+        PlayerPrefs.SetInt("Language", 1);
+        Sprite[] main = System.Array.ConvertAll(new int[2], n => Sprite.Create(null, new Rect(), Vector2.zero));
+        Sprite[] extra = System.Array.ConvertAll(new int[4], n => Sprite.Create(null, new Rect(), Vector2.zero));
+        Image mainLabel = null, extraLabel = null;
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            GameSceneUI ui = GameObject.Find("GameSceneUI").GetComponent<GameSceneUI>();
+            ui.LevelTarget = main;
+            ui.LevelExtraTarget = extra;
+            mainLabel = new GameObject("Label_MainTarget").AddComponent<Image>();
+            extraLabel = new GameObject("Label_ExtraTarget").AddComponent<Image>();
+            mainLabel.transform.SetParent(ui.transform);
+            extraLabel.transform.SetParent(ui.transform);
+        });
+        Host.LoadScene("S1-1");
+        Assert.Same(main[1], mainLabel.sprite);
+        Assert.Same(extra[2], extraLabel.sprite);
     }
 
     static Image Digit(string path)

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // J6: a scene change turns the lights off and on again, then the prisoner comes out; going home picks the furthest
-// home unlocked in saved progress; an expired TimeLock shuts the game out.
+// home unlocked in saved progress; the ending goes home at a key; an expired TimeLock shuts the game out.
 public class TransitionTests
 {
     [Fact]
@@ -86,5 +86,20 @@ public class TransitionTests
         Host.LoadScene("MainMenu");
         Host.Frame();
         Assert.Equal("ExceedTheTimeLimit", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheEndingWaitsForAKeyThenGoesHome()
+    {
+        Host.Reset();
+        Host.AddScene("Ending", () => new GameObject("EndingAnim").AddComponent<EndingAnim>());
+        Host.AddScene("Home_0", () => { });
+        Host.LoadScene("Ending");
+        Object.FindObjectOfType<EndingAnim>().SendMessage("AnimationOver");   // the ending clip's last event
+        Host.Frame(10);
+        Assert.Equal("Ending", SceneManager.GetActiveScene().name);
+        Host.Press(KeyCode.A);
+        Host.Frame();
+        Assert.Equal("Home_0", SceneManager.GetActiveScene().name);
     }
 }
