@@ -2,8 +2,9 @@ using SplatterSystem;
 using UnityEngine;
 using Xunit;
 
-// J21: a blade kills with a WEAPON corpse pinned to it, a grinder shreds into pieces; J22: a ground spike pins a WEAPON
-// corpse, an ice spike falls when a prisoner passes under its trigger, spears spawn on their timer.
+// J21: a blade kills with a WEAPON corpse pinned to it, a grinder shreds into pieces, a fast spin kills; J22: a ground spike
+// pins a WEAPON corpse and holds it by its angle, an ice spike falls when a prisoner passes under its trigger, spears spawn
+// on their timer.
 public class BladeTests
 {
     [Fact]
@@ -90,6 +91,31 @@ public class BladeTests
 
         int spears = System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "Spear(Clone)").Length;
         Assert.Equal(Time.frameCount / 50, spears);                   // one a second
+
+        spike.transform.eulerAngles = new Vector3(0f, 0f, 60f);       // turned, it holds with half its force
+        Host.Frame();
+        Assert.Equal(40f, spike.GetComponent<FrictionJoint2D>().maxForce, 2);
+    }
+
+    // Rule: a body spinning fast enough kills whichever way it turns.
+    [Fact]
+    public void ABodySpinningFastClockwiseKills()
+    {
+        Host.Reset();
+        Host.AddScene("S1-1", () =>
+        {
+            Ground();
+            GameObject wheel = Level.Box("Wheel", new Vector2(-2f, 0.3f), new Vector2(0.6f, 0.6f));
+            Rigidbody2D body = wheel.AddComponent<Rigidbody2D>();
+            body.bodyType = RigidbodyType2D.Kinematic;
+            body.angularVelocity = -720f;
+            VelocityDamageObject damage = wheel.AddComponent<VelocityDamageObject>();
+            Host.SetField(damage, "_damageVelocity", 5f);
+            Host.SetField(damage, "_damageAngularVelocity", 360f);
+        });
+        Host.LoadScene("S1-1");
+        Host.Frame(30);
+        Assert.Equal(Corpse.CorpseState.FALLEN_DIE, Walk(-1f).corpsesState);
     }
 
     static void Ground()
