@@ -46,7 +46,7 @@ public class IceGiantTests
     }
 
     [Fact]
-    public void ARollingSnowballGrows()
+    public void ARollingSnowballGrowsAndEachDrawingReplacesTheLast()
     {
         SnowBall ball = null;
         CreatureTests.Play(() =>
@@ -61,9 +61,12 @@ public class IceGiantTests
             Host.SetField(ball, "_cameraShake", go.AddComponent<CameraShake>());
         });
         Assert.Equal(64, ball.diameter);
+        Sprite drawn = ball.GetComponent<SpriteRenderer>().sprite;
         ball.rigidbody2D.velocity = new Vector2(3f, 0f);                  // pushed: it rolls
         Host.Frame(50);
         Assert.True(ball.diameter > 70);
         Assert.Equal(ball.diameter / 200f, ball.collider2D.radius);
+        Assert.False(drawn);                                              // each size's drawing replaces the last
+        Assert.True(ball.GetComponent<SpriteRenderer>().sprite);
     }
 }
