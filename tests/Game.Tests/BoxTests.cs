@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// J25: a breakable box under a prisoner breaks after its delay and a rewind brings it back whole; a birth box appears
-// after its delay (and goes on rewind); a spawner sends out moving boxes.
+// J25: a breakable box under a prisoner breaks after its delay (and counts for a box-breaking extra goal) and a rewind
+// brings it back whole; a birth box appears after its delay (and goes on rewind); a spawner sends out moving boxes.
 public class BoxTests
 {
     [Fact]
@@ -54,6 +54,11 @@ public class BoxTests
         CommonMove[] moving = Object.FindObjectsOfType<CommonMove>();   // spawned at 0.5 s and 1.5 s
         Assert.Equal(2, moving.Length);
         Assert.Equal(new Vector2(1f, 0f), moving[0].GetComponent<Rigidbody2D>().velocity);
+        LevelInformation level = LevelManager.GetInstance().Get_levelInformation();   // were its extra goal to break a box
+        Host.SetField(level, "_extraTargetType", LevelInformation.ExtraTargetType.DESTROY_BOX_MORE_THAN);
+        Host.SetField(level, "_extraTargetCount", 1);
+        LevelManager.GetInstance().SaveData();                            // as completing the level does
+        Assert.Equal(1, PlayerPrefs.GetInt("S1-1FinishExtra"));
 
         Host.SetAxis("Recall", 1f);
         Host.Frame(20);

@@ -57,6 +57,28 @@ public class LevelFlowTests
         Assert.Equal("S1-2", SceneManager.GetActiveScene().name);
     }
 
+    [Fact]
+    public void AOneManEscapeDoorSoundsItsAlarmAtAnEscape()
+    {
+        Host.Reset();
+        AudioClip alarm = new AudioClip();
+        EscapeDoor door = null;
+        Host.AddScene("S1-1", () =>
+        {
+            AudioSystem audio = new GameObject("AudioSystem").AddComponent<AudioSystem>();
+            Host.SetField(audio, "_clipList", new List<AudioSystem.EventClip> { new AudioSystem.EventClip { type = EventBase.EventType.ESCAPE, clip = alarm } });
+            Level.Systems();
+            door = new GameObject("EscapeDoor").AddComponent<EscapeDoor_OneMan>();
+            GameObject[] signs = { new GameObject("SignLight0"), new GameObject("SignLight1"), new GameObject("SignLight2") };
+            Host.SetField(door, "_signLight", System.Array.ConvertAll(signs, g => g.AddComponent<SpriteRenderer>()));
+            Host.SetField(door, "_sfLight", System.Array.ConvertAll(signs, g => g.AddComponent<SFLight>()));
+            Host.SetField(door, "_animator", door.gameObject.AddComponent<Animator>());
+        });
+        Host.LoadScene("S1-1");
+        door.Escape();                                           // what a prisoner's escape trigger calls
+        Assert.Contains(AudioSystem.GetInstance().GetComponents<AudioSource>(), s => s.clip == alarm && s.isPlaying);
+    }
+
     static void WalkOut(LevelManager level, int rescued)
     {
         for (int i = 0; i < 600 && level.rescuedCount < rescued; i++) Host.Frame();
