@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// J20: the level camera follows the spawned prisoner; a shake trigger he walks into shakes it once.
+// J20: the level camera follows the spawned prisoner (in single and in multi-target mode); a shake trigger he walks into
+// shakes it once.
 public class CameraTests
 {
     [Fact]
@@ -36,5 +37,21 @@ public class CameraTests
         Assert.True(Vector2.Distance(camera.position, prisoner.transform.position) > 0.5f);
         Host.Frame(30);                                          // and settles back on him
         Assert.True(Vector2.Distance(camera.position, prisoner.transform.position) < 0.01f);
+    }
+
+    [Fact]
+    public void InMultiTargetModeTheCameraFollowsThePrisonerToo()
+    {
+        Host.Reset();
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            Host.SetField(Object.FindObjectOfType<ProCameraScript>(), "_followFunctionType", ProCameraScript.followFunctionType.MULTI);
+            Level.StartDoor(new Vector2(2f, 0.8f), Level.PrisonerPrefab());
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+        });
+        Host.LoadScene("S1-1");
+        Host.Frame(40);
+        Assert.Equal((Vector2)Object.FindObjectOfType<Prisoner>().transform.position, (Vector2)Camera.main.transform.position);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J9: in the hub a level door shows the chapter's pages from saved progress, turns them with the arrow keys and
+// J9: in the hub a level door shows the chapter's pages from saved progress (or the stats'), turns them with the arrow keys and
 // loads an unlocked level only; a follower trails the prisoner.
 public class HubTests
 {
@@ -120,4 +120,17 @@ public class HubTests
     }
 
     static Image Part(DisplayPage page, string name) { return page.transform.Find(name).GetComponent<Image>(); }
+
+    // Rule: progress kept in the stats shows levels unlocked and passed on a machine with no saved keys.
+    [Fact]
+    public void StatsProgressUnlocksAndPassesLevelsWithoutSavedKeys()
+    {
+        Host.Reset();
+        Host.AddScene("Home_0", () => new GameObject("SteamStats").AddComponent<SteamStats>().GetStatByID(2).m_iValue = 12);
+        Host.LoadScene("Home_0");
+        LevelInformation passed = new LevelInformation("S1-2"), next = new LevelInformation("S1-3");
+        Assert.True(passed.Get_isUnlock() && passed.Get_hasPass());
+        Assert.True(next.Get_isUnlock() && !next.Get_hasPass());
+        Assert.True(new LevelInformation("S1-1").Get_hasPass());   // the first level, always saved as unlocked
+    }
 }

@@ -44,6 +44,23 @@ public class IdentityCardTests
         Assert.True(!backs.Exists(b => b.activeSelf) && first.activeSelf && second.activeSelf);
     }
 
+    [Fact]
+    public void WithNoGuideCardsInTheLevelAPrisonerStillGetsHisCard()
+    {
+        Host.Reset();
+        Sprite[] photos = { Sprite.Create(null, new Rect(), Vector2.zero) };
+        Host.AddScene("S1-1", () =>
+        {
+            Level.Systems();
+            Level.StartDoor(new Vector2(0f, 0.8f), Level.PrisonerPrefab());
+            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            Host.SetField(new GameObject("RandomInformation").AddComponent<RandomInformation>(), "_photosBase", photos);
+            Host.SetField(IdCard(), "_cardBackTextContent", new string[0]);
+        });
+        Host.LoadScene("S1-1");
+        Host.Frame(30);
+        CheckCard(Object.FindObjectOfType<Prisoner>(), photos);
+    }
     // The prisoner's card: name and charge from the tables, a photo from the base; returns the card.
     static GameObject CheckCard(Prisoner prisoner, Sprite[] photos)
     {

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// J27: a lamp blinks with time; a sensing lamp lights when the prisoner enters its area and its light makes a sunflower bloom.
+// J27: a lamp blinks with time; a sensing lamp lights when the prisoner enters its area and its light makes a sunflower bloom;
+// a hiding light tells a lit body from a covered one.
 public class LightTests
 {
     [Fact]
@@ -97,6 +98,26 @@ public class LightTests
         Assert.Equal(new[] { 2, 2, 2 }, flickers);
     }
 
+    // Rule: a hiding light looks for a body at the corners of its bounds, also where the body is scaled.
+    [Fact]
+    public void AHidingLightSeesAScaledBodyInItsLightAndNotOneUnderCover()
+    {
+        Host.Reset();
+        HidingLight light = null;
+        GameObject lit = null, covered = null;
+        Host.AddScene("S1-1", () =>
+        {
+            light = new GameObject("HidingLight").AddComponent<HidingLight>();
+            light.transform.position = new Vector3(0f, 6f);
+            lit = Level.Box("Lit", new Vector2(0f, 0.5f), new Vector2(0.5f, 0.5f));
+            lit.transform.localScale = new Vector3(2f, 2f, 1f);
+            covered = Level.Box("Covered", new Vector2(4f, 0.5f), new Vector2(1f, 1f));
+            Level.Box("Roof", new Vector2(4f, 3f), new Vector2(5f, 0.2f));
+        });
+        Host.LoadScene("S1-1");
+        Assert.False(light.IsInShadow(lit.GetComponent<Collider2D>()));
+        Assert.True(light.IsInShadow(covered.GetComponent<Collider2D>()));
+    }
     static Fluorescent Tube()
     {
         GameObject go = new GameObject("Fluorescent");
