@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J16: the level's narrator script (Narrator/S1-1 Narrator.xml) is typed out a character at a time, line after line.
+// J16: the level's narrator script (Narrator/S1-1 Narrator.xml) is typed out a character at a time, line after line, and
+// rewinds with time.
 public class NarratorTests
 {
     [Fact]
@@ -43,5 +44,27 @@ public class NarratorTests
         foreach (string line in new[] { "Wake up.", "The door is open.", "Get out." })
             for (int n = 1; n <= line.Length; n++) expected.Add(line.Substring(0, n));
         Assert.Equal(expected, shown);
+    }
+
+    // Rule: rewinding from a picture back into a line being typed goes on typing that line.
+    [Fact]
+    public void RewindingFromAPictureBackIntoALineGoesOnTypingIt()
+    {
+        Host.Reset();
+        Host.AddScene("S1-1", Level.Systems);
+        Host.LoadScene("S1-1");
+        TypewriterText typewriter = TypewriterText.GetInstance();
+        for (int i = 0; i < 200 && typewriter.text.text.Length < 3; i++) Host.Frame();
+        typewriter.ShowPicture("Blank", 1);                      // as the narrator shows a picture line
+        Host.Frame(10);
+
+        TimeManager.GetInstance().StartLoad();
+        Host.Frame(8);                                           // 16 records back: before the picture
+        TimeManager.GetInstance().EndLoad();
+        string typed = typewriter.text.text;
+        Assert.StartsWith("Wa", typed);
+        Host.Frame(60);
+        Assert.StartsWith(typed, typewriter.text.text);
+        Assert.True(typewriter.text.text.Length > typed.Length);
     }
 }
