@@ -68,9 +68,12 @@ public class HudTests
             mainLabel.transform.SetParent(ui.transform);
             extraLabel.transform.SetParent(ui.transform);
         });
+        Host.AddScene("MainMenu", () => { });
         Host.LoadScene("S1-1");
         Assert.Same(main[1], mainLabel.sprite);
         Assert.Same(extra[2], extraLabel.sprite);
+        SceneManager.LoadScene("MainMenu");                      // leaving, the HUD stops listening for language changes
+        Host.Frame();
     }
 
     static Image Digit(string path)
