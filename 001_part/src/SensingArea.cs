@@ -41,7 +41,9 @@ public class SensingArea : MonoBehaviour
     }
     private void OnTriggerExit2D(Collider2D coll)
     {
-        if (!coll.CompareTag("Player") && !coll.CompareTag("Corpse") || --_bodyCount > 0)
+        if (!coll.CompareTag("Player") && !coll.CompareTag("Corpse"))
+            return;
+        if (--_bodyCount > 0)
             return;
         if (_lamp)
         {

@@ -13,11 +13,7 @@ public class FireTests
         Torch torch = null;
         Host.AddScene("S1-1", () =>
         {
-            Level.Systems();
-            Prisoner prisoner = Level.PrisonerPrefab();
-            Host.SetField(prisoner.Get_corpsePrefab(), "_dirCollideDetectPrefab", Host.Prefab("DirCollide"));
-            Level.StartDoor(new Vector2(0f, 0.8f), prisoner);
-            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            BurningLevel();
             BladeTests.Trigger("FireZone", new Vector2(2f, 0.3f)).AddComponent<FireZone>();
             box = BoxTests.Breakable<InflammableBox, IceBoxTimeLog>(new Vector2(4.5f, 0.32f));
 
@@ -69,11 +65,7 @@ public class FireTests
         GameObject fire = null;
         Host.AddScene("S1-1", () =>
         {
-            Level.Systems();
-            Prisoner prisoner = Level.PrisonerPrefab();
-            Host.SetField(prisoner.Get_corpsePrefab(), "_dirCollideDetectPrefab", Host.Prefab("DirCollide"));
-            Level.StartDoor(new Vector2(0f, 0.8f), prisoner);
-            Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
+            BurningLevel();
             Level.Spike(new Vector2(-3f, 0.15f));
             fire = BladeTests.Trigger("FireZone", new Vector2(-1.5f, 0.3f));
             fire.AddComponent<FireZone>();
@@ -90,6 +82,16 @@ public class FireTests
         Host.Frame(10);
         Assert.Equal(Corpse.CorpseState.FIRE_STAY, old.corpsesState);
         Assert.InRange(old.effectTimer, 0f, 0.5f);               // its fire has just begun: it can spread it
+    }
+
+    // Level S1-1's systems and a start door over ground, its prisoners' corpses ready to burn (the detector they place).
+    static void BurningLevel()
+    {
+        Level.Systems();
+        Prisoner prisoner = Level.PrisonerPrefab();
+        Host.SetField(prisoner.Get_corpsePrefab(), "_dirCollideDetectPrefab", Host.Prefab("DirCollide"));
+        Level.StartDoor(new Vector2(0f, 0.8f), prisoner);
+        Level.Box("Ground", new Vector2(0f, -0.5f), new Vector2(16f, 1f));
     }
 
     // A torch in the air, alight, that records its place and turn.

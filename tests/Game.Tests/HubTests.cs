@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J9: in the hub a level door shows the chapter's pages from saved progress (or the stats'), turns them with the arrow keys and
-// loads an unlocked level only; a follower trails the prisoner.
+// J9: in the hub a level door shows the chapter's pages from saved progress (or the stats'), turns them with the arrow
+// keys and loads an unlocked level only; a follower trails the prisoner.
 public class HubTests
 {
     // A prisoner of kind P driven by C, shaped as Level.PrisonerPrefab (go: a scene object or a prefab).

@@ -61,6 +61,7 @@ public class IdentityCardTests
         Host.Frame(30);
         CheckCard(Object.FindObjectOfType<Prisoner>(), photos);
     }
+
     // The prisoner's card: name and charge from the tables, a photo from the base; returns the card.
     static GameObject CheckCard(Prisoner prisoner, Sprite[] photos)
     {

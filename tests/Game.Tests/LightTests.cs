@@ -118,6 +118,7 @@ public class LightTests
         Assert.False(light.IsInShadow(lit.GetComponent<Collider2D>()));
         Assert.True(light.IsInShadow(covered.GetComponent<Collider2D>()));
     }
+
     static Fluorescent Tube()
     {
         GameObject go = new GameObject("Fluorescent");
