@@ -1009,14 +1009,14 @@ public class Corpse : MonoBehaviour
     /// 设置当前尸体状态到指定状态
     /// </summary>
     /// <param name="state">设置后的状态</param>
-    public void SwitchState(CorpseState state, bool reset, float _normalizeTime = 0f)
+    public void SwitchState(CorpseState state, bool reset, float normalizeTime = 0f)
     {
         if (reset == false && corpsesState == state)
         {
             return;
         }
         corpsesState = state;
-        PlayAnim(_normalizeTime);
+        PlayAnim(normalizeTime);
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ public class DogChasingState : DogState
 
     protected void CheckGround( Dog dog )
     {
-        bool flag = false;
+        bool isOnGround = false;
 
         Vector2 ext = dog.Get_collider2D().bounds.extents;
         LayerMask lm = dog.Get_whatIsGround();
@@ -79,11 +79,11 @@ public class DogChasingState : DogState
         Vector2 left = new Vector2( center.x - ext.x, center.y );
         Vector2 right = new Vector2( center.x + ext.x, center.y ); 
 
-        flag |= Physics2D.Raycast( left, Vector2.down, 0.1f, lm );
-        flag |= Physics2D.Raycast( center, Vector2.down, 0.1f, lm );
-        flag |= Physics2D.Raycast( right, Vector2.down, 0.1f, lm );
+        isOnGround |= Physics2D.Raycast( left, Vector2.down, 0.1f, lm );
+        isOnGround |= Physics2D.Raycast( center, Vector2.down, 0.1f, lm );
+        isOnGround |= Physics2D.Raycast( right, Vector2.down, 0.1f, lm );
 
-        if(flag)
+        if(isOnGround)
             dog.SwitchState(DogStateManager.DogStateEnum.CHASING_GROUND);
         else
             dog.SwitchState(DogStateManager.DogStateEnum.CHASING_AIR);

@@ -21,16 +21,16 @@ public class HidingLight : InteractLight
 
     public bool IsInShadow(Collider2D collider)
     {
-        Vector2 center = (Vector2)(collider.bounds.center);
-        Vector2 extents = (Vector2)collider.bounds.extents;
+        Vector2 center = collider.bounds.center;
+        Vector2 extents = collider.bounds.extents;
 
         // 角落坐标
-        Vector2 leftDown = center + new Vector2(-extents.x, extents.y);
-        Vector2 rightDown = center + extents;
-        Vector2 rightUp = center - extents;
-        Vector2 leftUp = center + new Vector2(extents.x, -extents.y);
+        Vector2 leftUp = center + new Vector2(-extents.x, extents.y);
+        Vector2 rightUp = center + extents;
+        Vector2 leftDown = center - extents;
+        Vector2 rightDown = center + new Vector2(extents.x, -extents.y);
 
-        if (RayTrigger(collider, leftDown) || RayTrigger(collider, rightDown) || RayTrigger(collider, rightUp) || RayTrigger(collider, leftUp))
+        if (RayTrigger(collider, leftUp) || RayTrigger(collider, rightUp) || RayTrigger(collider, leftDown) || RayTrigger(collider, rightDown))
         {
             // 游戏物体被光照到
             return false;

@@ -182,13 +182,13 @@ public class LevelInformation
             if (st != null)
             {
                 string[] arr = _levelName.Substring(1).Split('-');
-                int num = int.Parse(arr[0]) * 10 + int.Parse(arr[1]);
-                if (num <= st.m_iValue)
+                int levelNumber = int.Parse(arr[0]) * 10 + int.Parse(arr[1]);
+                if (levelNumber <= st.m_iValue)
                 {
                     _isUnlock = true;
                     _hasPass = true;
                 }
-                else if (num == st.m_iValue + 1)
+                else if (levelNumber == st.m_iValue + 1)
                 {
                     _isUnlock = true;
                 }
@@ -196,19 +196,19 @@ public class LevelInformation
                 switch (st.m_iValue)
                 {
                     case 10:
-                        if (num == 11)
+                        if (levelNumber == 11)
                         {
                             _isUnlock = true;
                         }
                         break;
                     case 19:
-                        if (num == 21)
+                        if (levelNumber == 21)
                         {
                             _isUnlock = true;
                         }
                         break;
                     case 29:
-                        if (num == 31)
+                        if (levelNumber == 31)
                         {
                             _isUnlock = true;
                         }

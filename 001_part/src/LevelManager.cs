@@ -215,13 +215,13 @@ public class LevelManager : MonoBehaviour
         {
             Stat_t st = ss.GetStatByID(2);
             string[] arr = _currentLevelName.Substring(1).Split('-');
-            int num = int.Parse(arr[0]) * 10 + int.Parse(arr[1]);
-            if (num - st.m_iValue > 2 || num - st.m_iValue <= 0)
+            int levelNumber = int.Parse(arr[0]) * 10 + int.Parse(arr[1]);
+            if (levelNumber - st.m_iValue > 2 || levelNumber - st.m_iValue <= 0)
             {
                 Debug.Log("解锁出bug！");
                 return;
             }
-            switch (num)
+            switch (levelNumber)
             {
                 case 19:
                     ss.SetAchievement("ACH_FINISH_CHAPTER_ONE");
@@ -234,7 +234,7 @@ public class LevelManager : MonoBehaviour
                     break;
             }
 
-            st.m_iValue = num;
+            st.m_iValue = levelNumber;
             ss.StoreStats();
         }
       
@@ -253,13 +253,13 @@ public class LevelManager : MonoBehaviour
                 break;
             
             case LevelInformation.ExtraTargetType.DESTROY_BOX_MORE_THAN:
-                DestroyBox[] listGo = FindObjectsOfType<DestroyBox>();
+                DestroyBox[] destroyBoxes = FindObjectsOfType<DestroyBox>();
                 int specialWallDestroyCount = 0;
-                for (int i = 0; i < listGo.Length; ++i)
+                for (int i = 0; i < destroyBoxes.Length; ++i)
                 {
-                    if (!listGo[i].isDestroyed && !listGo[i].isStartDestroy)
+                    if (!destroyBoxes[i].isDestroyed && !destroyBoxes[i].isStartDestroy)
                     {
-                        continue;;
+                        continue;
                     }
 
                     specialWallDestroyCount++;

@@ -100,7 +100,7 @@ public class LevelMenu : Menu
         EventTriggerListener.Get(_returnButton.gameObject).onSubmit = Play_PressSfx;
 
         //解锁关卡
-        int maxLevel = -1; ;
+        int maxLevel = -1;
         if (PlayerPrefs.HasKey("MaxLevel"))
         {
             maxLevel = PlayerPrefs.GetInt("MaxLevel");
@@ -140,7 +140,7 @@ public class LevelMenu : Menu
             //关卡预览，此时没有解锁
             else
             {
-                _levelButtonList[i].GetComponent<LevelButton>().introSprite = _lockDisplaySprite;
+                _levelButtonList[i].introSprite = _lockDisplaySprite;
             }
         }
         _originPos = _levelButtonList[0].transform.localPosition;
@@ -283,14 +283,14 @@ public class LevelMenu : Menu
         {
             return;
         }
-        GameObject name = Instantiate(_levelNamePrefab);
-        name.transform.parent = button.transform;
-        name.transform.localPosition = _displayOffset;
-        name.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        GameObject levelName = Instantiate(_levelNamePrefab);
+        levelName.transform.parent = button.transform;
+        levelName.transform.localPosition = _displayOffset;
+        levelName.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 
         string buttonName = button.gameObject.name;
-        Image left = name.transform.Find("L").GetComponent<Image>();
-        Image right = name.transform.Find("R").GetComponent<Image>();
+        Image left = levelName.transform.Find("L").GetComponent<Image>();
+        Image right = levelName.transform.Find("R").GetComponent<Image>();
         left.sprite = _numSprites[buttonName[1] - '0'];
 
         //下面两行代码区分boss关卡
@@ -299,7 +299,7 @@ public class LevelMenu : Menu
         else
             right.sprite = _numSprites[10];
 
-        button.SetLevelName(name);
+        button.SetLevelName(levelName);
     }
 
     //移动箭头到button

@@ -91,7 +91,7 @@ public class LoadingUI : MonoBehaviour
     }
     private void Start()
     {
-        CheckShip();
+        CheckShowUI();
     }
 
     private void Init()
@@ -209,7 +209,7 @@ public class LoadingUI : MonoBehaviour
         SwitchState(LoadingUIState.SHOWING);
     }
 
-    private void CheckShip()
+    private void CheckShowUI()
     {
         if(LevelManager.GetInstance().Get_levelInformation().Get_hasPass() || !headBonus || headBonusList.Count <= 0)
         {

@@ -61,25 +61,25 @@ public class RandomInformation : MonoBehaviour
         }
 
         string firstName = randomName[Random.Range(0, randomName.Count)];
-        string nameName = string.Empty;
+        string fullName = string.Empty;
         /*抽符合角色名的姓氏后，根据姓氏选择名字长度*/
         if (firstName == "王")
         {
-            float randomValue = UnityEngine.Random.Range(0f, 1f);
+            float randomValue = Random.Range(0f, 1f);
             if (randomValue <= 0.01f)
             {
                 
-                nameName = "赵一鸣";
-                return nameName;
+                fullName = "赵一鸣";
+                return fullName;
             }
         }
         else if (firstName == "陈")
         {
-            float randomValue = UnityEngine.Random.Range(0f, 1f);
+            float randomValue = Random.Range(0f, 1f);
             if (randomValue <= 0.01f)
             {
-                nameName = "钱多多";
-                return nameName;
+                fullName = "钱多多";
+                return fullName;
             }
         }
         else if (firstName == "温")
@@ -87,22 +87,22 @@ public class RandomInformation : MonoBehaviour
             float randomValue = Random.Range(0f, 1f);
             if (randomValue <= 0.01f)
             {
-                nameName = "孙立言";
-                return nameName;
+                fullName = "孙立言";
+                return fullName;
             }
         }
         else if (firstName == "芮")
         {
-            float randomValue = UnityEngine.Random.Range(0f, 1f);
+            float randomValue = Random.Range(0f, 1f);
             if (randomValue <= 0.01f)
             {
-                nameName = "周子默";
-                return nameName;
+                fullName = "周子默";
+                return fullName;
             }
         }
 
-        nameName = firstName + ((Random.Range(0, 2) == 0) ? ("X") : ("XX"));
-        return nameName;
+        fullName = firstName + ((Random.Range(0, 2) == 0) ? ("X") : ("XX"));
+        return fullName;
     }
     
     /*获取随机罪名*/
@@ -127,8 +127,7 @@ public class RandomInformation : MonoBehaviour
             }
         }
 
-        string newName = randomCharge[Random.Range(0, randomCharge.Count)];
-        return newName;
+        return randomCharge[Random.Range(0, randomCharge.Count)];
     }
 
     public void SetPrisonerInformation(Prisoner pri)

@@ -82,7 +82,7 @@ public class SnailObjectManager : MonoBehaviour
     {
         for (int i = objectOnSnail.Count - 1; i >= 0; --i)
         {
-            int num = 0;
+            int contactCount = 0;
 
             ContactPoint2D[] cs = new ContactPoint2D[10];
 
@@ -100,16 +100,16 @@ public class SnailObjectManager : MonoBehaviour
                     continue;
                 }
 
-                ++num;
+                ++contactCount;
 
                 if (cs[j].point.y < _collider.bounds.max.y)
                 {
-                    num = -1;
+                    contactCount = -1;
                     break;
                 }
             }
 
-            if (num <= 0)
+            if (contactCount <= 0)
             {
                 RemoveObjectOnSnail(objectOnSnail[i]);
             }

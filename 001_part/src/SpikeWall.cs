@@ -44,8 +44,8 @@ public class SpikeWall : MonoBehaviour
         float distnace = transform.position.x - _startX;
         if (Mathf.Abs(distnace) >= _distance)
         {
-            float dir = transform.position.x > _startX ? (_startX + _distance - 0.001f) : (_startX - _distance + 0.001f);
-            transform.position = new Vector2(dir, transform.position.y);
+            float clampedX = transform.position.x > _startX ? (_startX + _distance - 0.001f) : (_startX - _distance + 0.001f);
+            transform.position = new Vector2(clampedX, transform.position.y);
             _speed *= -1;
             GetComponent<Rigidbody2D>().velocity = new Vector2(_speed * Time.fixedDeltaTime, 0);
         }

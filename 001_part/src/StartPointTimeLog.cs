@@ -13,7 +13,7 @@ public class StartPointTimeLog : BaseTimeLog
 
     private List<float> _normalizedTimeList = new List<float>();
 
-    private List<int> _animationTimeList = new List<int>();
+    private List<int> _animationNameList = new List<int>();
 
     private List<float> _timerList = new List<float>();
 
@@ -28,7 +28,7 @@ public class StartPointTimeLog : BaseTimeLog
 
         _firstList.Add(logPoint._firstLogPointIsInTheWayOfWalking);
         _normalizedTimeList.Add(logPoint._animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
-        _animationTimeList.Add(logPoint._animator.GetCurrentAnimatorStateInfo(0).fullPathHash);
+        _animationNameList.Add(logPoint._animator.GetCurrentAnimatorStateInfo(0).fullPathHash);
         _timerList.Add(logPoint._timer);
         _startSignalList.Add(logPoint._startSpawn);
         if (prisoner)
@@ -50,7 +50,7 @@ public class StartPointTimeLog : BaseTimeLog
 
         _normalizedTime = _normalizedTimeList[_normalizedTimeList.Count - 1];
 
-        _animationName = _animationTimeList[_animationTimeList.Count - 1];
+        _animationName = _animationNameList[_animationNameList.Count - 1];
 
         logPoint._timer = _timerList[_timerList.Count - 1];
 
@@ -65,7 +65,7 @@ public class StartPointTimeLog : BaseTimeLog
 
         _normalizedTimeList.RemoveAt(_normalizedTimeList.Count - 1);
 
-        _animationTimeList.RemoveAt(_animationTimeList.Count - 1);
+        _animationNameList.RemoveAt(_animationNameList.Count - 1);
 
         _timerList.RemoveAt(_timerList.Count - 1);
 

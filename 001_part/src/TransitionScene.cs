@@ -149,12 +149,12 @@ public class TransitionScene : MonoBehaviour
 
     private void InitEvent()
     {
-        this._bgmMainMenuEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._bgmS1Event += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._bgmS2Event += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._bgmS3Event += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._lightOnEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._lightOffEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
+        this._bgmMainMenuEvent += AudioSystem.GetInstance().Play;
+        this._bgmS1Event += AudioSystem.GetInstance().Play;
+        this._bgmS2Event += AudioSystem.GetInstance().Play;
+        this._bgmS3Event += AudioSystem.GetInstance().Play;
+        this._lightOnEvent += AudioSystem.GetInstance().Play;
+        this._lightOffEvent += AudioSystem.GetInstance().Play;
     }
 
     private void InitBGM()
@@ -735,12 +735,12 @@ public class TransitionScene : MonoBehaviour
         SteamStats steamStats = FindObjectOfType<SteamStats>();
         if(steamStats != null)
         {
-            Stat_t Level = steamStats.GetStatByID(2);
-            if(Level != null)
+            Stat_t levelStat = steamStats.GetStatByID(2);
+            if(levelStat != null)
             {
                 string[] s = levelName.Substring(1).Split('-');
-                int a = int.Parse(s[0])*10 + int.Parse(s[1]);
-                if(a <= Level.m_iValue)
+                int levelNumber = int.Parse(s[0])*10 + int.Parse(s[1]);
+                if(levelNumber <= levelStat.m_iValue)
                 {
                     return true;
                 }

@@ -243,9 +243,9 @@ public class TypewriterText : MonoBehaviour
         timer = 0;
         showing = true;
         content = string.Empty;
-        var texture = Resources.Load(path + picture, typeof(Sprite)) as Sprite;
-        this.picture.sprite = texture;
-        this.picture.rectTransform.sizeDelta = texture.rect.size;
+        var sprite = Resources.Load(path + picture, typeof(Sprite)) as Sprite;
+        this.picture.sprite = sprite;
+        this.picture.rectTransform.sizeDelta = sprite.rect.size;
         currCount = 0;
         text.text = string.Empty;
         ChangePictureAlpha(0);

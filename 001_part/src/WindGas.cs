@@ -158,7 +158,7 @@ public class WindGas : Gas
                 break;
         }
 
-        int unavaliaslePoints = 0;  // 计数被遮挡的射线
+        int blockedRayCount = 0;  // 计数被遮挡的射线
 
         // 如果触发的是饰品
         if (other.CompareTag("Skin"))
@@ -195,14 +195,14 @@ public class WindGas : Gas
                 // 如果碰撞到触发物体的射线逐一检测
                 if (hits[hitIndex].collider.gameObject == other.gameObject)
                 {
-                    unavaliaslePoints++;
+                    blockedRayCount++;
                 }
 
                 break;
             }
         }
 
-        if (unavaliaslePoints > 0)
+        if (blockedRayCount > 0)
         {
             if (other.gameObject.CompareTag("Player"))
             {
@@ -219,7 +219,7 @@ public class WindGas : Gas
             }
         }
 
-        thisWindForce *=  unavaliaslePoints / (float)this._detectRayCount;
+        thisWindForce *=  blockedRayCount / (float)this._detectRayCount;
         WindEffect(other.gameObject, rayDir, thisWindForce);
 
         return true;
