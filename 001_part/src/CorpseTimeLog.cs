@@ -32,26 +32,17 @@ public class CorpseTimeLog : BaseTimeLog
             LoadToSaveEvent();
         }
 
-        var position = transform.position;
-        _positionList.Add(position);
+        _positionList.Add(transform.position);
         _eulerAngleList.Add(transform.eulerAngles);
         _scaleList.Add(_corpse.spriteRenderer.transform.localScale);
-        RigidbodyType2D rigidbodyType = _corpse.rigidbody2D.bodyType;
-        _rigidbodyTypeList.Add(rigidbodyType);
-        var velocity = _corpse.rigidbody2D.velocity;
-        _velocityList.Add(velocity);
-        var angularVelocity = _corpse.rigidbody2D.angularVelocity;
-        _angularVelocityList.Add(angularVelocity);
-        var effectTimer = _corpse.effectTimer;
-        _effectTimerList.Add(effectTimer);
-        var state = _corpse.Get_corpsesState();
-        _stateList.Add(state);
-        var col = _corpse.spriteRenderer.gameObject.activeInHierarchy;
-        _enableStateList.Add(col);
-        var sprite = _corpse.spriteRenderer.sprite;
-        _spriteList.Add(sprite);
-        var normalizedTime = _corpse.animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
-        _normalizeTimeList.Add(normalizedTime);
+        _rigidbodyTypeList.Add(_corpse.rigidbody2D.bodyType);
+        _velocityList.Add(_corpse.rigidbody2D.velocity);
+        _angularVelocityList.Add(_corpse.rigidbody2D.angularVelocity);
+        _effectTimerList.Add(_corpse.effectTimer);
+        _stateList.Add(_corpse.Get_corpsesState());
+        _enableStateList.Add(_corpse.spriteRenderer.gameObject.activeInHierarchy);
+        _spriteList.Add(_corpse.spriteRenderer.sprite);
+        _normalizeTimeList.Add(_corpse.animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
     }
 
     public override bool LoadTime()

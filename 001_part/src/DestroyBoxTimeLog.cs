@@ -42,8 +42,7 @@ public class DestroyBoxTimeLog : BoxTimeLog
         _isStartDestroyList.Add(isStart);
         _preIsStartDestroy = isStart;
 
-        bool isDestroy = _destroyBox.isDestroyed;
-        _isDestroyList.Add(isDestroy);
+        _isDestroyList.Add(_destroyBox.isDestroyed);
 
         Sprite sp = _destroyBox.spriteRenderer.sprite;
         if(_destroyBox.isDestroyed && sp.name !=  _spriteList[_spriteList.Count - 1].name)
@@ -52,11 +51,9 @@ public class DestroyBoxTimeLog : BoxTimeLog
         }
         _spriteList.Add(sp);
 
-        Vector3 spritePosition = _destroyBox.spriteRenderer.transform.position;
-        _spritePositionList.Add(spritePosition);
+        _spritePositionList.Add(_destroyBox.spriteRenderer.transform.position);
 
-        float destroyTimer = _destroyBox.destroyTimer;
-        _destroyTimerList.Add(destroyTimer);
+        _destroyTimerList.Add(_destroyBox.destroyTimer);
     }
 
     public override bool LoadTime()

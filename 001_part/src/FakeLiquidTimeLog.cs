@@ -15,10 +15,8 @@ public class FakeLiquidTimeLog : BaseTimeLog
     {
         base.SaveTime();
 
-        var position = _liquid.waterLevelController.transform.position;
-        _levelControllerPositionList.Add(position);
-        var waterState = _liquid.waterState;
-        _waterStateList.Add(waterState);
+        _levelControllerPositionList.Add(_liquid.waterLevelController.transform.position);
+        _waterStateList.Add(_liquid.waterState);
     }
 
     public override bool LoadTime()

@@ -41,7 +41,7 @@ public class GroundSpike : MonoBehaviour
         {
             // 角色碰到时的处理
             Prisoner prisoner = other.transform.root.GetComponent<Prisoner>();
-            Corpse corpse = other.transform.root.GetComponent<Prisoner>().DieWithWeapon();
+            Corpse corpse = prisoner.DieWithWeapon();
             if (!corpse)
             {
                 return;

@@ -10,11 +10,9 @@ public class IceBoxTimeLog : DestroyBoxTimeLog
     {
         base.SaveTime();
 
-        var isChecked = ((DestroyIceBox) _box).isChecked;
-        _isCheckedList.Add(isChecked);
+        _isCheckedList.Add(((DestroyIceBox) _box).isChecked);
 
-        var destroyDelayTimer = ((DestroyIceBox) _box).destroyDelayTimer;
-        _destroyDelayTimerList.Add(destroyDelayTimer);
+        _destroyDelayTimerList.Add(((DestroyIceBox) _box).destroyDelayTimer);
     }
 
     public override bool LoadTime()

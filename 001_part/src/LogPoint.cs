@@ -136,7 +136,7 @@ public class LogPoint : MonoBehaviour
     private void InitEvent()
     {
         // 音效播放初始化
-        _spawnEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
+        _spawnEvent += AudioSystem.GetInstance().Play;
     }
     #endregion
 
@@ -286,7 +286,7 @@ public class LogPoint : MonoBehaviour
         // 相机应用跟随人物
         ProCameraScript proCam = FindObjectOfType<ProCameraScript>();
         ProCameraScript.followFunctionType followType = proCam.GetFollowFunctionType();
-        if (followType != default(ProCameraScript.followFunctionType))
+        if (followType != ProCameraScript.followFunctionType.NONE)
         {
             proCam.AddCameraTarget(pri.gameObject);
         }

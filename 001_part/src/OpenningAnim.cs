@@ -52,7 +52,7 @@ public class OpenningAnim : MonoBehaviour
     /// </summary>
     private void SkipUpdate()
     {
-        if (_hasEnterGame is true)
+        if (_hasEnterGame)
             return;
 
         var input = InputManager.ActiveDevice;
@@ -101,7 +101,7 @@ public class OpenningAnim : MonoBehaviour
     /// </summary>
     private void SkipOp()
     {
-        if (_hasEnterGame is true)
+        if (_hasEnterGame)
             return;
 
         _skipAnimator.Play(_skipAnimName, layer: 0, normalizedTime: 0);
@@ -114,7 +114,7 @@ public class OpenningAnim : MonoBehaviour
     /// </summary>
     private void EnterGame()
     {
-        if (_hasEnterGame is true)
+        if (_hasEnterGame)
             return;
 
         LoadPrologueScene();
@@ -127,6 +127,6 @@ public class OpenningAnim : MonoBehaviour
     /// </summary>
     public void LoadPrologueScene()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene(_prologueSceneName);
+        SceneManager.LoadScene(_prologueSceneName);
     }
 }

@@ -127,7 +127,6 @@ public class PauseMenuNavigation : MonoBehaviour
 
     private void CheckSubmit()
     {
-        bool check = true;
         if (input.Action2)
         {
             if (!buttonReset)
@@ -145,7 +144,7 @@ public class PauseMenuNavigation : MonoBehaviour
                 {
                     toggle.isOn = true;
                 }
-                else if (ison == check)
+                else if (ison)
                 {
                     toggle.isOn = false;
                 }

@@ -475,7 +475,7 @@ public class Prisoner : MonoBehaviour
             {
                 if (GetCurrentState() == StateManager.PrisonerStateEnum.GROUND || GetCurrentState() == StateManager.PrisonerStateEnum.SLOPE)
                 {
-                    animator.SetFloat("IdleState", 5);
+                    animator.SetFloat("IdleState", (int)IdleAnimation.CLIFF);
                     animator.Play("Idle", 0, 0.0f);
                     _isFirstGettingCliff = false;
                 }

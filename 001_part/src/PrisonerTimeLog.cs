@@ -46,8 +46,7 @@ public class PrisonerTimeLog : BaseTimeLog
         _parentsList.Add(_prisoner.transform.parent);
 
         #region 记录摩擦力
-        PrisonerFrictionManager.FrictionState state = _prisoner.frictionManager.Get_frictionState();
-        _frictionStatesList.Add(state);
+        _frictionStatesList.Add(_prisoner.frictionManager.Get_frictionState());
         #endregion
 
         #region 记录氧气

@@ -98,8 +98,8 @@ public class SnowBall : MonoBehaviour
 
     private void InitEvent()
     {
-        this._snowBallNormalEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
-        this._snowBallSlowEvent += new OnSnowBallSlow(AudioSystem.GetInstance().Play);
+        this._snowBallNormalEvent += AudioSystem.GetInstance().Play;
+        this._snowBallSlowEvent += AudioSystem.GetInstance().Play;
     }
 
     #endregion

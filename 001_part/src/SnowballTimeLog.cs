@@ -21,19 +21,15 @@ public class SnowballTimeLog : BaseTimeLog
     {
         base.SaveTime();
 
-        Vector3 pos = transform.position;
-        _positionList.Add(pos);
+        _positionList.Add(transform.position);
        
-        Vector3 eulerAngles = transform.eulerAngles;
-        _eulerAngleList.Add(eulerAngles);
+        _eulerAngleList.Add(transform.eulerAngles);
        
         _diameterList.Add(_snowball.diameter);
        
-        Vector2 velocity = _snowball.rigidbody2D.velocity;
-        _velocityList.Add(velocity);
+        _velocityList.Add(_snowball.rigidbody2D.velocity);
        
-        float angularVelocity = _snowball.rigidbody2D.angularVelocity;
-        _angularVelocityList.Add(angularVelocity);
+        _angularVelocityList.Add(_snowball.rigidbody2D.angularVelocity);
 
     }
 

@@ -137,7 +137,7 @@ public class StartDoor : MonoBehaviour
     /// </summary>
     private void InitVariable()
     {
-        if (!TransitionScene.GetInstance() || TransitionScene.GetInstance().GetTransitionState() == default(TransitionScene.TransitionState))
+        if (!TransitionScene.GetInstance() || TransitionScene.GetInstance().GetTransitionState() == TransitionScene.TransitionState.NONE)
         {
             // 出生门刷新
             animator.enabled = true;
@@ -153,7 +153,7 @@ public class StartDoor : MonoBehaviour
     private void InitEvent()
     {
         // 音效播放初始化
-        _spawnEvent += new EventBase.EventDelegate(AudioSystem.GetInstance().Play);
+        _spawnEvent += AudioSystem.GetInstance().Play;
     }
 
     #endregion
@@ -168,7 +168,7 @@ public class StartDoor : MonoBehaviour
         // 相机应用跟随人物
         ProCameraScript proCam = FindObjectOfType<ProCameraScript>();
         ProCameraScript.followFunctionType followType = proCam.GetFollowFunctionType();
-        if (followType != default(ProCameraScript.followFunctionType))
+        if (followType != ProCameraScript.followFunctionType.NONE)
         {
             proCam.AddCameraTarget(pri.gameObject);
         }

@@ -32,8 +32,7 @@ public class SunCreatureTimeLog : BaseTimeLog
         {
             _alphaList.Add(_creature.spriteRenderer.color.a);
         }
-        float normalizeTime = _creature.animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
-        _normalizeTimeList.Add(normalizeTime);
+        _normalizeTimeList.Add(_creature.animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
     }
 
     // 若成功读取返回true，否则返回false

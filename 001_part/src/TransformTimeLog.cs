@@ -48,8 +48,7 @@ public class TransformTimeLog : BaseTimeLog
         base.SaveTime();
         if (_savePosition)
         {
-            Vector3 pos = transform.position;
-            _positionList.Add(pos);
+            _positionList.Add(transform.position);
         }
 
         if (_rigidbody2D)
@@ -67,14 +66,12 @@ public class TransformTimeLog : BaseTimeLog
 
         if (_saveScale)
         {
-            Vector3 scale = transform.localScale;
-            _scaleList.Add(scale);
+            _scaleList.Add(transform.localScale);
         }
 
         if (_saveRotation)
         {
-            Vector3 eulerAngle = transform.eulerAngles;
-            _eulerAngleList.Add(eulerAngle);
+            _eulerAngleList.Add(transform.eulerAngles);
         }
         
         if(_saveBodyType)
