@@ -105,8 +105,8 @@ public class Control : MonoBehaviour
     {
         bool buffer = LoadInput();
         buffer &= CheckReset();
-        buffer &= TransitionScene.GetInstance().GetTransitionState() <= TransitionScene.TransitionState.TURN_OFF ? true : false;
-        buffer &= !LevelManager.GetInstance().Get_isComplete() ? true : false;
+        buffer &= TransitionScene.GetInstance().GetTransitionState() <= TransitionScene.TransitionState.TURN_OFF;
+        buffer &= !LevelManager.GetInstance().Get_isComplete();
         return buffer;
     }
 
@@ -132,7 +132,7 @@ public class Control : MonoBehaviour
         }
     }
 
-    protected virtual bool CheckReset() { return !GameSceneUI.GetInstance().Get_hasReset() ? true : false; }
+    protected virtual bool CheckReset() { return !GameSceneUI.GetInstance().Get_hasReset(); }
 
     private void UpdateStartLoadingSignal()
     {

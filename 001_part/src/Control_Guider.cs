@@ -86,7 +86,7 @@ public class Control_Guider : Control
         }
     }
 
-    protected override bool CheckReset() { return !GameSceneUI.GetInstance().Get_hasReset() ? true : false; }
+    protected override bool CheckReset() { return !GameSceneUI.GetInstance().Get_hasReset(); }
     protected override void SystemInput()
     {
     }

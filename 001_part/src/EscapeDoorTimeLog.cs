@@ -3,20 +3,20 @@ using UnityEngine;
 
 public class EscapeDoorTimeLog : BaseTimeLog
 {
-    private LevelManager levelManage;
+    private LevelManager levelManager;
     [SerializeField] private Animator escapeDoor;
 
     List<int> escapeCount = new List<int>();
 
     protected override void Init()
     {
-        levelManage = GameObject.FindObjectOfType<LevelManager>();
+        levelManager = GameObject.FindObjectOfType<LevelManager>();
     }
 
     public override void SaveTime()
     {
         base.SaveTime();
-        escapeCount.Add(levelManage.rescuedCount);
+        escapeCount.Add(levelManager.rescuedCount);
     }
 
     public override bool LoadTime()

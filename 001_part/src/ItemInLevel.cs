@@ -92,45 +92,45 @@ public class ItemInLevel : MonoBehaviour
         SteamStats steamStats = FindObjectOfType<SteamStats>();
         switch (activeSceneName) {
             case "S1-4":
-                Gloa.ACH_FIND_CAN_ONE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_ONE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre =Gloa.ACH_FIND_CAN_ONE;
                 break;
             case "S1-6":
-                Gloa.ACH_FIND_CAN_TWO = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_TWO = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_TWO;
                 break;
             case "S1-8":
-                Gloa.ACH_FIND_CAN_THREE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_THREE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_THREE;
                 break;
             case "S2-1":
-                Gloa.ACH_FIND_CAN_FOUR = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_FOUR = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_FOUR;
                 break;
             case "S2-4":
-                Gloa.ACH_FIND_CAN_FIVE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_FIVE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_FIVE;
                 break;
             case "S2-8":
-                Gloa.ACH_FIND_CAN_SIX =PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_SIX =PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_SIX;
                 break;
             case "S3-1":
-                Gloa.ACH_FIND_CAN_SEVEN= PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_SEVEN= PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_SEVEN;
                 break;
             case "S3-5":
-                Gloa.ACH_FIND_CAN_EIGHT = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_EIGHT = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_EIGHT;
                 break;
             case "S3-7":
-                Gloa.ACH_FIND_CAN_NINE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1 ? true : false;
+                Gloa.ACH_FIND_CAN_NINE = PlayerPrefs.GetInt(activeSceneName + "FinishExtra") == 1;
                 isPlayerPre = Gloa.ACH_FIND_CAN_NINE;
                 break;
             default:
                 if (PlayerPrefs.HasKey(activeSceneName + "FinishExtra")) {
                     int mask = PlayerPrefs.GetInt(activeSceneName + "FinishExtra");
-                    isPlayerPre = mask == 1 ? true : false;
+                    isPlayerPre = mask == 1;
                 }
                 break;
         }

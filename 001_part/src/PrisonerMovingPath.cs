@@ -109,7 +109,7 @@ public class PrisonerMovingPath
             int preCount = paths[_currentCount].Count;
             if (preCount <= 0 || (paths[_currentCount][preCount - 1].transform.position - _player.transform.position).magnitude >= _nodeGenerateDistance )
             {
-                GameObject gameObject = Object.Instantiate(_pathNode[_currentCount]) as GameObject;
+                GameObject gameObject = Object.Instantiate(_pathNode[_currentCount]);
                 gameObject.transform.position = _player.transform.position;
                 paths[_currentCount].Add(gameObject);
                 if (!_parent)

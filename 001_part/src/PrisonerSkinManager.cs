@@ -77,7 +77,7 @@ public class PrisonerSkinManager : MonoBehaviour
         GameObject skin;
         if (_fixedHead)
         {
-            skin = Instantiate(_fixedHead) as GameObject;
+            skin = Instantiate(_fixedHead);
             skin.transform.parent = null;
             skin.transform.position = transform.parent.position;
             return;
@@ -86,7 +86,7 @@ public class PrisonerSkinManager : MonoBehaviour
         {
             return;
         }
-        skin = Instantiate(_headPrefab[headNum]) as GameObject;
+        skin = Instantiate(_headPrefab[headNum]);
         skin.transform.parent = null;
         skin.transform.position = transform.parent.position;
     }
